@@ -1,0 +1,10 @@
+namespace Ixtevik.CognitiveModel
+{
+    public enum Broadcasting
+    {
+        none,
+        tr,
+        bs,
+        cs
+    }
+}

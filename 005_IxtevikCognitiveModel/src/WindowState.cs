@@ -1,0 +1,10 @@
+namespace Ixtevik.CognitiveModel
+{
+    public enum WindowState
+    {
+        unknown,
+        normal,
+        maximized,
+        minimized
+    }
+}

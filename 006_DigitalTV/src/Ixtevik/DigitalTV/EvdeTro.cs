@@ -1,0 +1,6 @@
+using Ixtevik.DigitalTV;
+using Ixtevik.DigitalTV.Type;
+
+namespace Ixtevik.DigitalTV
+{
+}

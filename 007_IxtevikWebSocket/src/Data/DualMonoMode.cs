@@ -1,0 +1,10 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum DualMonoMode
+    {
+        Unknown,
+        Main,
+        Sub,
+        MainSub,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum LanguageTag
+    {
+        Off,
+        First,
+        Second,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum OwnerWindow
+    {
+        Unknown,
+        None,
+        Management,
+        ElectricProgramGuid,
+    }
+}

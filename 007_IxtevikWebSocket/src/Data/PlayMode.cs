@@ -1,0 +1,10 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum PlayMode
+    {
+        Unknown,
+        Normal,
+        Skip,
+        Digest,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum PopupAction
+    {
+        Unknown,
+        Open,
+        Close,
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum PopupType
+    {
+        Unknown,
+        ContentSearchCondition,
+        ProgramSearchCondition,
+        ProgramReservation,
+        TimerReservation,
+        AutoRecordReservaion,
+    }
+}

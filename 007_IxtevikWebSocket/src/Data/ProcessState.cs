@@ -1,0 +1,9 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum ProcessState
+    {
+        Unknown,
+        NotBootProcess,
+        BootProcess,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum ProgramType
+    {
+        Preview = 1,
+        ContentPlay,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public class RecordSetting
+    {
+        public RecordQuality recordQuality { get; set; }
+        public bool detachable { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum RecordType
+    {
+        Unknown,
+        Live,
+        Program,
+        Timer,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum RepeatType
+    {
+        Unknown,
+        DateTime,
+        Series,
+    }
+}

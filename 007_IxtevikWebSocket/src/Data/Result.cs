@@ -1,0 +1,8 @@
+namespace Ixtevik.WebSocket.Data
+{
+    internal enum Result
+    {
+        success,
+        failure,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Ixtevik.WebSocket.Data
+{
+    public enum SearchConditionType
+    {
+        Unknown,
+        RecordContent,
+        Program,
+        Reservation,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtevik.WebSocket.Data
+{
+	public class ThumbnailInfo
+	{
+		public string thumbnail { get; set; }
+
+		public MediaType EnumMediaType { get; set; }
+    }
+}

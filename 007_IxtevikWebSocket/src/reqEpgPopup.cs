@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using Ixtevik.WebSocket.Data;
+using System.Diagnostics;
+
+namespace Ixtevik.WebSocket
+{
+    class reqEpgPopup : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, object> jsondata)
+        {
+			Logger.Debug("[ENT] reqEpgPopup.exec", Category);
+
+            bool epgPopupSetting = false;
+
+            try
+            {
+                // Exec.
+                bool ret = ISettingControl.GetEpgPopupSetting(out epgPopupSetting, out errorText_);
+                result_ = (ret) ? Result.Success : Result.Failed;
+            }
+            catch (Exception e)
+            {
+                errorText_ = "[EXCEPTION] reqEpgPopup.exec " + e.ToString();
+            }
+
+            // Response.
+            i<bool> epgPopup = new i<bool>(epgPopupSetting);
+            SendResponse("resEpgPopup", epgPopup);
+
+            return;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Ixtevik.Common.IxtevikLogger;
+using Ixtevik.WebSocket.Data;
+using System;
+using System.Collections.Generic;
+
+namespace Ixtevik.WebSocket
+{
+    internal class reqProgramThumbnail : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, Object> jsondata)
+        {
+            Logger.Debug($"[ENT] reqProgramThumbnail.exec", Category);
+
+            bool isGetEnable = false;
+            try
+            {
+                var result = ISettingControl.GetProgramThumbnailEnable(out isGetEnable, out errorText_);
+                result_ = result ? Result.OK : Result.NG;
+            }
+            catch (Exception ex)
+            {
+                errorText_ = "[EXCEPTION] reqProgramThumbnail.exec " + ex.ToString();
+            }
+
+            PowerOnOff<bool> isEnable = new PowerOnOff<bool>(isGetEnable);
+            SendResponse("resProgramThumbnail", isEnable);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using Ixtevik.WebSocket.Data;
+using System.Diagnostics;
+
+namespace Ixtevik.WebSocket
+{
+    class reqRegistProgramSearchCondition : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, object> jsondata)
+        {
+			Logger.Debug("[ENT] reqRegistProgramSearchCondition.exec", Category);
+
+            UpdateInfo updateInfo = null;
+
+            try
+            {
+                // Paramter check.
+                Dictionary<string, object> param = (Dictionary<string, object>)jsondata["Data"];
+                SearchCondition condition = Utility.Convert.ToSearchCondition(param);
+
+                // Exec.
+                bool ret = IProgramControl.SetSearchCondition(condition, out updateInfo, out errorText_);
+                result_ = (ret) ? Result.Success : Result.Failed;
+            }
+            catch (Exception e)
+            {
+                errorText_ = "[EXCEPTION] reqRegistProgramSearchCondition.exec " + e.ToString();
+            }
+
+            // Response.
+            SendResponse("resRegistProgramSearchCondition", updateInfo);
+
+            return;
+        }
+    }
+}

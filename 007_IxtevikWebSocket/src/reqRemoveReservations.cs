@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using Ixtevik.WebSocket.Data;
+using System.Diagnostics;
+using System.Collections;
+
+namespace Ixtevik.WebSocket
+{
+    class reqRemoveReservations : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, object> jsondata)
+        {
+			Logger.Debug("[ENT] reqRemoveReservations.exec", Category);
+
+            List<uint> removedObjectIds = new List<uint>();
+            try
+            {
+                bool ret = false;
+
+                // Paramter check.
+                Dictionary<string, object> param = (Dictionary<string, object>)jsondata["Data"];
+                removedObjectIds = Utility.Convert.ToObjectIds(param["objectIds"]);
+
+                // Exec.
+                ArrayList reservationIds = (ArrayList)param["objectIds"];
+                ret = IReservationControl.RemoveReservations(removedObjectIds, out errorText_);
+                result_ = (ret) ? Result.Success : Result.Failed;
+            }
+            catch (Exception e)
+            {
+                errorText_ = "[EXCEPTION] reqRemoveReservations.exec " + e.ToString();
+            }
+
+            // Response.
+            SendResponse("resRemoveReservations", null);
+
+            return;
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using Ixtevik.WebSocket.Data;
+using System.Diagnostics;
+
+namespace Ixtevik.WebSocket
+{
+    class reqSetProgramReservation : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, object> jsondata)
+        {
+			Logger.Debug("[ENT] reqSetProgramReservation.exec", Category);
+
+            uint objectId = 0;
+            try
+            {
+                bool ret = false;
+
+                // Paramter check.
+                Dictionary<string, object> param = (Dictionary<string, object>)jsondata["Data"];
+                uint recordTargetId = System.Convert.ToUInt32(param["recordTargetId"]);
+                RecordQuality recordQuality = Utility.Convert.ToRecordQuality(param["recordQuality"]);
+                bool detachable = System.Convert.ToBoolean(param["detachable"]);
+                RepeatParameter repeatParam = Utility.Convert.ToRepeatParameter(param);
+                Reservation reservationInfo = new Reservation { recordType = RecordType.Program, recordTargetId = recordTargetId,
+                                                                recordQuality = recordQuality, detachable = detachable, repeatParam = repeatParam,};
+
+                // Exec.
+                ret = IReservationControl.SetReservation(reservationInfo, out objectId, out errorText_);
+                result_ = (ret) ? Result.Success : Result.Failed;
+            }
+            catch (Exception e)
+            {
+                errorText_ = "[EXCEPTION] reqSetProgramReservation.exec " + e.ToString();
+            }
+
+            // Response.
+            SendResponse("resSetProgramReservation", objectId);
+
+            return;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Ixtevik.WebSocket.Data;
+using System;
+using System.Collections.Generic;
+
+namespace Ixtevik.WebSocket
+{
+    class reqSetSegmentSelectType : RequestMessageTransaction
+    {
+        protected override void exec(Dictionary<string, object> jsondata)
+        {
+            Logger.Debug("[ENT] reqSetSegmentSelectType.exec", Category);
+            try
+            {
+                var data = (Dictionary<string, object>)jsondata["Data"];
+                var segment = Ixtevik.WebSocket.Utility.Convert.ToSegmentSelectType(data["segment"]);
+                var result = IDtvControl.SetSegmentSelectType(segment, out errorText_);
+                result_ = result ? Result.Successful : Result.Failed;
+            }
+            catch (Exception ex)
+            {
+                errorText_ = "[EXCEPTION] reqSetSegmentSelectType.exec " + ex.ToString();
+            }
+            SendResponse("resSetSegmentSelectType", null);
+        }
+    }
+}

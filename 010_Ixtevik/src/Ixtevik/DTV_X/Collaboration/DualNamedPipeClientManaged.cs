@@ -1,0 +1,31 @@
+using Ixtevik.DTV_X.Collaboration;
+
+namespace Ixtevik.DTV_X.Collaboration
+{
+    public class DualNamedPipeClientManaged : DualNamedPipeManagerManaged
+    {
+        void ReleaseClient()
+        {
+        }
+
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                    ReleaseClient();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                base.Dispose(false);
+            }
+        }
+    }
+}
