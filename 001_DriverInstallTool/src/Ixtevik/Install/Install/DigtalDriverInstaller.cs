@@ -114,6 +114,8 @@ namespace Ixtevik.Install.Install
                     pi.Arguments = SETUP_COMMAND_SILENT;
                     waitTime = LAUNCH_WAIT_TIME;
                 }
+                // Windows reads the closing lone quote as the end of the line; Mono refuses it
+                pi.Arguments = pi.Arguments.TrimEnd('"');
                 proc = Process.Start(pi);
                 if (proc == null)
                 {
