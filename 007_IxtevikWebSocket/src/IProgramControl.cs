@@ -13,6 +13,7 @@ namespace Ixtevik.WebSocket
         bool GetProgramList(DateSegment segment, BroadcastType type, ushort serviceId, out List<Program> list, out string errorInfo);
         bool GetProgramInfo(uint programId, out Program program, out string errorInfo);
         bool SearchProgramList(string searchKey, out List<Program> list, out string errorInfo);
+        bool GetProgramThumbnail(uint programId, out Program program, out string errorInfo);
         bool SearchProgramListCount(SearchCondition condition, out uint count, out string errorInfo);
 
         bool GetSearchConditions(out List<SearchCondition> list, out string errorInfo);

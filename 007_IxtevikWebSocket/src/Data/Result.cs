@@ -4,5 +4,8 @@ namespace Ixtevik.WebSocket.Data
     {
         success,
         failure,
+        // Names the handlers use; the wire keeps "success" / "failure".
+        Success = success, Successful = success, OK = success,
+        Failed = failure, NG = failure,
     }
 }
