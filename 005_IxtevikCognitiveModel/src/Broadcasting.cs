@@ -5,6 +5,7 @@ namespace Ixtevik.CognitiveModel
         none,
         tr,
         bs,
-        cs
+        cs,
+        adtv
     }
 }

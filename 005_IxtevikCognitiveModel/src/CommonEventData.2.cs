@@ -5,69 +5,8 @@ using Newtonsoft.Json.Converters;
 
 namespace Ixtevik.CognitiveModel
 {
-    public class NameAndVersion
+    public partial class CommonEventData
     {
-        [JsonProperty("name")]
-        public string Name { get; set; }
-
-        [JsonProperty("version")]
-        public string Version { get; set; }
-    }
-
-    [JsonObject("platform")]
-    public class Platform : NameAndVersion
-    {
-        public Platform(string name, string version, string architecture)
-        {
-            Name = name;
-            Version = version;
-            Architecture = architecture;
-        }
-
-        [JsonProperty("architecture")]
-        public string Architecture { get; set; }
-    }
-
-    [JsonObject("application")]
-    public class Application : NameAndVersion
-    {
-        public Application(string name, string version, Platform platform)
-        {
-            Name = name;
-            Version = version;
-            Platform = platform;
-        }
-
-        [JsonProperty("platform")]
-        public Platform Platform { get; set; }
-    }
-
-    [JsonObject("user")]
-    public class User
-    {
-        public User(string id, uint areaCode)
-        {
-            Id = id;
-            AreaCode = areaCode;
-        }
-
-        [JsonProperty("id")]
-        public string Id { get; set; }
-
-        [JsonProperty("area_code")]
-        public uint AreaCode { get; set; }
-    }
-
-    public class CommonEventData
-    {
-        public CommonEventData(Application app, List<DeviceName> devices, User user)
-        {
-            Time = DateTime.Now;
-            Application = app;
-            DeviceNames = devices;
-            User = user;
-        }
-
         /// <summary>
         /// [必須] 送信する時刻 yyyy-MM-dd HH:mm:ss
         /// </summary>
@@ -93,14 +32,5 @@ namespace Ixtevik.CognitiveModel
         /// </summary>
         [JsonProperty("user")]
         public User User { get; set; }
-    }
-
-    public class CustomDateTimeConverter : IsoDateTimeConverter
-    {
-        public CustomDateTimeConverter()
-        {
-            DateTimeFormat = "yyyy'-'MM'-'dd HH':'mm':'ss";
-            Culture = System.Globalization.CultureInfo.CurrentCulture;
-        }
     }
 }

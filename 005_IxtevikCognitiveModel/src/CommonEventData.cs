@@ -14,7 +14,7 @@ namespace Ixtevik.CognitiveModel
     /// <summary>
     /// N -> 1 (一つのイベントに対して)
     /// </summary>
-    public class CommonEventData
+    public partial class CommonEventData
     {
         /// <summary>
         /// コンストラクタ
@@ -31,30 +31,6 @@ namespace Ixtevik.CognitiveModel
             this.DeviceNames = devices;
             this.User = user;
         }
-
-        /// <summary>
-        /// タイムスタンプ
-        /// </summary>
-        [JsonProperty("time"), JsonConverter(typeof(CustomDateTimeConverter))]
-        public DateTime Time { set; get; }
-
-        /// <summary>
-        /// アプリケーション
-        /// </summary>
-        [JsonProperty("application")]
-        public Application Application { set; get; }
-
-        /// <summary>
-        /// 使用しているデバイス名
-        /// </summary>
-        [JsonProperty("device")]
-        public List<DeviceName> DeviceNames { set; get; }
-
-        /// <summary>
-        /// ユーザー
-        /// </summary>
-        [JsonProperty("user")]
-        public User User { set; get; }
     }
 
     public class CustomDateTimeConverter : IsoDateTimeConverter

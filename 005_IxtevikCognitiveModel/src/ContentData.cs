@@ -7,7 +7,7 @@ namespace Ixtevik.CognitiveModel
     /// コンテンツ情報
     /// </summary>
     [JsonObject("content")]
-    public class ContentData
+    public partial class ContentData
     {
         /// <summary>
         /// ID

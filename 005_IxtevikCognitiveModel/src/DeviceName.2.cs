@@ -4,11 +4,7 @@ using System.Net.Http;
 
 namespace Ixtevik.CognitiveModel
 {
-    public class DeviceName : Dictionary<string, string>
+    public partial class DeviceName : Dictionary<string, string>
     {
-        public DeviceName(string name)
-        {
-            Add("name", name);
-        }
     }
 }

@@ -11,14 +11,14 @@ namespace Ixtevik.CognitiveModel
         {
             // New instances start with an unknown broadcast type and the INVALID_GENRE marker, so
             // callers can tell a genre that was never set from one that was.
-            this.broadcast_type = Type.BroadcastType.Unknown;
+            this.broadcast_type = WebSocket.Data.BroadcastType.Unknown;
             this.main_genre = INVALID_GENRE;
         }
 
         public static byte INVALID_GENRE = 0xFF;
 
         // 放送種別
-        public Type.BroadcastType broadcast_type { set; get; }
+        public WebSocket.Data.BroadcastType broadcast_type { set; get; }
         // サービスID
         public UInt16 service_id { set; get; }
         // イベントID

@@ -5,14 +5,8 @@ namespace Ixtevik.CognitiveModel
     /// <summary>
     /// Stream情報
     /// </summary>
-    public class Stream
+    public partial class Stream
     {
-        /// <summary>
-        /// 配信時間
-        /// </summary>
-        [JsonProperty("time"), JsonConverter(typeof(CustomDateTimeConverter))]
-        public System.DateTime Time { set; get; }
-
         /// <summary>
         /// 速度
         /// 5倍速視聴の時に、5倍速で観てる最中に再生速度を上げてる時など
