@@ -99,8 +99,8 @@ namespace Ixtevik.Install
             try
             {
                 p.StartInfo = hyperLink;
+                // No Kill after Start: it would stop the system URL handler (xdg-open under Mono) before it opens the page
                 p.Start();
-                p.Kill();
                 p.Dispose();
             }
             catch (Exception ex)

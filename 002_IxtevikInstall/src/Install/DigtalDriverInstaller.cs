@@ -340,6 +340,8 @@ namespace Ixtevik.Install.Install
                     }
                 }
 
+                // Windows reads the closing lone quote as the end of the line; Mono refuses it
+                setupInfo.Arguments = setupInfo.Arguments.TrimEnd('"');
                 proc = Process.Start(setupInfo);
                 if (proc == null)
                 {

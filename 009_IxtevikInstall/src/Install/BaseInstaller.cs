@@ -53,6 +53,15 @@ namespace Ixtevik.Install.Install
         public abstract bool ExistEarlierVersion();
 
         /// <summary>
+        /// 非互換バージョン存在確認メソッド(必要な子クラスで実装する)
+        /// </summary>
+        /// <returns>結果</returns>
+        public virtual bool ExistIncompatibleVersion()
+        {
+            return false;
+        }
+
+        /// <summary>
         /// メッセージ処理メソッド(子クラスで実装する)
         /// </summary>
         /// <returns>結果</returns>

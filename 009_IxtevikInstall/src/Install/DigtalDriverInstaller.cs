@@ -207,6 +207,8 @@ namespace Ixtevik.Install.Install
                     info.Arguments = SETUP_COMMAND_WIN7;
                 }
 
+                // Windows reads the closing lone quote as the end of the line; Mono refuses it
+                info.Arguments = info.Arguments.TrimEnd('"');
                 // Processを実行する
                 proc = Process.Start(info);
                 // Processが起動できなかったならfalseを返す

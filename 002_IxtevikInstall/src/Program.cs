@@ -1,0 +1,22 @@
+using System;
+using System.Windows.Forms;
+
+namespace Ixtevik.Install
+{
+    static class Program
+    {
+        /// <summary>
+        /// インストールメニューを起動する。起動済みなら何もしない
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            if (!Mutex.Create())
+            {
+                return;
+            }
+            Application.EnableVisualStyles();
+            Application.Run(new InstallForm());
+        }
+    }
+}
