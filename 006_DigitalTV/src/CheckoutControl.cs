@@ -17,6 +17,9 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
         : base(instance)
     {
     }
+    internal override void Release([MarshalAs(UnmanagedType.U1)] bool flag)
+    {
+    }
     /// <summary>
     /// Returns true only when Title is null. In that case the title bytes before offset 256 are
     /// left untouched, while a null GenreName writes a zero character at byte 256. Each string is

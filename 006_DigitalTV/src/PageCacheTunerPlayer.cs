@@ -61,7 +61,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
                 }
 
                 // スキャンの強制終了は停止コマンドでおこなう。
-                this.a( ScanCommand.Stop );
+                this.a( ScanCommand.Stopped );
             }
             catch ( Exception ex )
             {

@@ -255,7 +255,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     /// make the base disposal run even if b throws.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose6(bool disposing)
+    protected override void Dispose5(bool disposing)
     {
         if (disposing)
         {
@@ -265,7 +265,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             }
             finally
             {
-                base.Dispose6(true);
+                base.Dispose5(true);
             }
         }
         else
@@ -276,7 +276,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             }
             finally
             {
-                base.Dispose6(false);
+                base.Dispose5(false);
             }
         }
     }

@@ -33,6 +33,9 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
                 base.Dispose(true);
         }
     }
+    internal override void Release([MarshalAs(UnmanagedType.U1)] bool flag)
+    {
+    }
     /// <summary>
     /// Returns true only when TextInfo is null, and then leaves the bytes before offset 256
     /// untouched. A Module1.a result other than 0 or 80 is logged with its value and then thrown as

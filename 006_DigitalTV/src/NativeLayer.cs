@@ -1,0 +1,281 @@
+/*
+ * The native layer under the managed controls: the control block they hold by pointer
+ * (ArthurControl), the native event buffer and its entry points (Module1), the base classes of
+ * the native-backed device entries, the session and the trace log. The tuner driver library
+ * below it is DigitalTvTuner.TunerLibrary (stubs/DigitalTvTuner).
+ */
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using DigitalTvTuner;
+using Ixtevik.DigitalTV;
+using Ixtevik.DigitalTV.Type;
+
+// ネイティブ制御ブロック
+internal struct ArthurControl
+{
+    public int Session;
+    public int IsSlave;
+}
+
+// ネイティブイベント（コードと引数）
+internal struct NativeEventHandle
+{
+    public uint Code;
+    public uint Parameter;
+}
+
+// EventManagerとネイティブのイベント登録を結ぶバッファ
+internal struct NativeEventBuffer
+{
+    public IntPtr Owner;
+    public int Cookie;
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 2312)]
+internal struct CheckoutNativeBuffer
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 664)]
+internal struct SdCheckoutNativeBuffer
+{
+}
+
+internal delegate void EventRaisedHandler(object sender, NativeEventArgs e);
+
+internal static unsafe class Module1
+{
+    // wcsncpy_s: copies src (count uint.MaxValue = truncate) into dst of dstSize chars; 80 = STRUNCATE
+    public static int a(char* dst, uint dstSize, char* src, uint count)
+    {
+        if (dst == null || src == null || dstSize == 0) return 22;
+        uint i = 0;
+        while (src[i] != '\0' && i < count)
+        {
+            if (i == dstSize - 1)
+            {
+                dst[i] = '\0';
+                return count == uint.MaxValue ? 80 : 34;
+            }
+            dst[i] = src[i];
+            i++;
+        }
+        dst[i] = '\0';
+        return 0;
+    }
+
+    // operator new / delete
+    public static void* b(uint size)
+    {
+        return Marshal.AllocHGlobal((int)size).ToPointer();
+    }
+
+    public static void b(void* memory)
+    {
+        if (memory != null) Marshal.FreeHGlobal((IntPtr)memory);
+    }
+
+    // NativeEventBuffer constructor
+    public static NativeEventBuffer* b(NativeEventBuffer* buffer)
+    {
+        buffer->Owner = IntPtr.Zero;
+        buffer->Cookie = 0;
+        return buffer;
+    }
+
+    // Registers the buffer's owner with the driver; native events come back through RaiseEvent.
+    public static void a(NativeEventBuffer* buffer, EventManager owner)
+    {
+        var handle = GCHandle.Alloc(owner, GCHandleType.Weak);
+        buffer->Owner = GCHandle.ToIntPtr(handle);
+        IntPtr ownerPtr = buffer->Owner;
+        int cookie;
+        TunerLibrary.RegisterEventSink((code, parameter) => Dispatch(ownerPtr, code, parameter), out cookie);
+        buffer->Cookie = cookie;
+    }
+
+    // NativeEventBuffer destructor
+    public static void a(NativeEventBuffer* buffer)
+    {
+        if (buffer->Owner == IntPtr.Zero) return;
+        TunerLibrary.UnregisterEventSink(buffer->Cookie);
+        GCHandle.FromIntPtr(buffer->Owner).Free();
+        buffer->Owner = IntPtr.Zero;
+    }
+
+    private static void Dispatch(IntPtr ownerPtr, uint code, uint parameter)
+    {
+        EventManager owner;
+        try
+        {
+            owner = GCHandle.FromIntPtr(ownerPtr).Target as EventManager;
+        }
+        catch (InvalidOperationException)
+        {
+            return;
+        }
+        if (owner == null) return;
+        var handle = (NativeEventHandle*)b((uint)sizeof(NativeEventHandle));
+        handle->Code = code;
+        handle->Parameter = parameter;
+        owner.RaiseEvent(null, new NativeEventArgs(parameter, handle));
+    }
+
+    // Driver result check shared by the controls
+    public static void Check(int result, string method, string category)
+    {
+        if (result == TunerLibrary.Ok) return;
+        Logger.e("LOG " + method + " native error " + result, category);
+        if (result == TunerLibrary.NotFound) throw new ArgumentOutOfRangeException("id");
+        throw new InvalidOperationException("Error occurred while internal method.");
+    }
+}
+
+// デバイス情報（ネイティブ）
+internal sealed class DeviceHandle
+{
+    public uint NativeId;
+    public string Name;
+    public DeviceType Type;
+    public CaptureDeviceCapability Capability;
+    public char DriveLetter;
+}
+
+internal static class DeviceInfoConverter
+{
+    public static DeviceInfo CopyDeviceItem_(DeviceHandle handle)
+    {
+        if (handle == null) throw new InvalidOperationException("Error occurred while internal method.");
+        return new DeviceInfo { DeviceName = handle.Name, DeviceType = handle.Type, Capability = handle.Capability, DriveLetter = handle.DriveLetter };
+    }
+
+    public static uint a(CheckoutProfile profile)
+    {
+        return profile == CheckoutProfile.SD ? 2u : 1u;
+    }
+
+    public static uint a(SdCheckoutProfile profile)
+    {
+        return profile == SdCheckoutProfile.RPL3 ? 3u : 1u;
+    }
+}
+
+// デバイス一覧の項目（チューナー、仮想デバイス、セッション、出力）
+internal abstract unsafe class DeviceEntry : IDisposable
+{
+    private ArthurControl* control_;
+    protected bool cfb;
+
+    protected DeviceEntry(ArthurControl* control)
+    {
+        if (control == null) throw new ArgumentNullException("control");
+        control_ = control;
+    }
+
+    protected ArthurControl* Control_ { get { return control_; } }
+
+    internal DeviceHandle _Deleted { get; set; }
+
+    public bool IsDisposed { get { return cfb; } }
+
+    protected virtual void Dispose5(bool disposing)
+    {
+        cfb = true;
+        control_ = null;
+    }
+
+    public void Dispose()
+    {
+        Dispose5(true);
+        GC.SuppressFinalize(this);
+    }
+}
+
+internal abstract unsafe class NativeBase : DeviceEntry
+{
+    protected NativeBase(ArthurControl* control)
+        : base(control)
+    {
+    }
+
+    protected virtual void Dispose(bool disposing)
+    {
+        base.Dispose5(disposing);
+    }
+
+    protected sealed override void Dispose5(bool disposing)
+    {
+        Dispose(disposing);
+    }
+}
+
+// SDKのセッション（ネイティブ側の接続）
+internal sealed class SdkSession : IDisposable
+{
+    public int Handle { get; private set; }
+
+    public SdkSession()
+    {
+        int handle;
+        Module1.Check(TunerLibrary.OpenSession(out handle), "Ixtevik::DigitalTV::SdkSession::SdkSession", "SdkRoot");
+        Handle = handle;
+    }
+
+    public void Dispose()
+    {
+        if (Handle != 0) TunerLibrary.CloseSession(Handle);
+        Handle = 0;
+    }
+}
+
+namespace Ixtevik.DtvTrace
+{
+    // トレース出力先（DTV_TRACE=1 で標準エラーへ）
+    internal static class TraceOutput
+    {
+        public static readonly bool Enabled = Environment.GetEnvironmentVariable("DTV_TRACE") == "1";
+
+        public static void Write(string message, string category)
+        {
+            if (Enabled) Console.Error.WriteLine("[" + category + "] " + message);
+            DebugLog.WriteTrace(message, category, 0);
+        }
+    }
+}
+
+namespace Ixtevik.DigitalTV
+{
+    internal static class Logger
+    {
+        public static void Initialize()
+        {
+        }
+
+        public static void PutLog(string message, string category)
+        {
+            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
+        }
+
+        public static void Write(string message, string category)
+        {
+            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
+        }
+
+        public static void e(string message, string category)
+        {
+            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
+        }
+    }
+}
+
+namespace Ixtevik.IntervalList
+{
+    // 再生区間（開始位置、有効、チャプター）
+    public sealed class IntervalItem
+    {
+        public uint StartPosition { get; set; }
+        public bool Enabled { get; set; }
+        public bool Chapter { get; set; }
+    }
+}
