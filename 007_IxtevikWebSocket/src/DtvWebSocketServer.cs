@@ -34,15 +34,16 @@ namespace Ixtevik.WebSocket
             server_ = new WebSocketServer("ws://localhost:" + port);
             server_.AddWebSocketService<Session>("/", session => session.Dispatcher = dispatcher);
             server_.Start();
-            foreach (object target in new object[] { control, control.IProgramControl, control.IReservationControl,
-                                                     control.IContentManageControl, control.ISettingControl, control.IWindowControl })
+            var targets = new Dictionary<Type, object> { { typeof(IDtvControl), control }, { typeof(IProgramControl), control.IProgramControl },
+                                                         { typeof(IReservationControl), control.IReservationControl }, { typeof(IContentManageControl), control.IContentManageControl },
+                                                         { typeof(ISettingControl), control.ISettingControl }, { typeof(IWindowControl), control.IWindowControl } };
+            foreach (var target in targets.Where(t => t.Value != null))
             {
-                if (target == null) continue;
-                foreach (EventInfo ev in target.GetType().GetInterfaces().SelectMany(t => t.GetEvents()))
+                foreach (EventInfo ev in target.Key.GetEvents())
                 {
                     DtvEventHandler handler = (sender, eventData) => Notify(ev.Name, eventData);
-                    ev.AddEventHandler(target, handler);
-                    unsubscribe_.Add(() => ev.RemoveEventHandler(target, handler));
+                    ev.AddEventHandler(target.Value, handler);
+                    unsubscribe_.Add(() => ev.RemoveEventHandler(target.Value, handler));
                 }
             }
             Logger.Info("Started on port " + port, Category);

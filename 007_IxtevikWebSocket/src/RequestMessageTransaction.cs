@@ -24,7 +24,6 @@ namespace Ixtevik.WebSocket
         protected IReservationControl IReservationControl { get { return IDtvControl.IReservationControl; } }
         protected IContentManageControl IContentManageControl { get { return IDtvControl.IContentManageControl; } }
         protected ISettingControl ISettingControl { get { return IDtvControl.ISettingControl; } }
-        protected IWindowControl IWindowControl { get { return IDtvControl.IWindowControl; } }
 
         public void Execute(IDtvControl control, string sessionId, Dictionary<string, object> jsondata)
         {

@@ -1,11 +1,9 @@
 namespace Ixtevik.WebSocket.Data
 {
+    /// <summary>
+    /// 番組・検索条件のジャンル (このライブラリの中では中身を参照しない)
+    /// </summary>
     public class Genre
     {
-        /// <summary>
-        /// 大分類・中分類 (0xFF:未設定)
-        /// </summary>
-        public byte level1 { get; set; } = 0xFF;
-        public byte level2 { get; set; } = 0xFF;
     }
 }
