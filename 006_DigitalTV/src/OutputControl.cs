@@ -59,7 +59,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 
 	protected const uint DefaultIndex = 1u;
 
-	protected AudioChannel SourceAudioChannel = AudioChannel.None;
+	protected AudioChannel SourceAudioChannel = AudioChannel.Unknown;
 
 	protected bool HasVideo = false;
 
@@ -126,7 +126,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					throw new InvalidOperationException("Invalid status.");
 				}
 				AudioChannel audioChannel2 = SourceAudioChannel;
-				if (audioChannel2 == AudioChannel.None)
+				if (audioChannel2 == AudioChannel.Unknown)
 				{
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetSourceAudioInfo" + " " + "invalid geometry", "IOutputControl");
 					throw new InvalidOperationException("Invalid status.");

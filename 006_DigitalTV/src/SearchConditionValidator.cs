@@ -11,7 +11,7 @@ internal static class SearchConditionValidator {
     case BroadcastTypes.TR:
     case BroadcastTypes.BS:
     case BroadcastTypes.CS:
-    case BroadcastTypes.Auto:
+    case BroadcastTypes.OneSegment:
       return true;
     default:
       return false;
@@ -104,8 +104,8 @@ internal static class SearchConditionValidator {
   [return: MarshalAs(UnmanagedType.U1)]
   public static Boolean IsConditionApplicable(SearchScope mode, ConditionType type, SearchKey key) {
     switch (type) {
-    case ConditionType.EqualTo:
-    case ConditionType.NotEqualTo:
+    case ConditionType.Equal:
+    case ConditionType.NotEqual:
       switch (key) {
       case SearchKey.BroadcastType:      // 放送種別
       case SearchKey.PrimaryKey:         // DB主キー
@@ -126,10 +126,10 @@ internal static class SearchConditionValidator {
         break;
       }
       break;
-    case ConditionType.GreaterThan:                // 比較演算子: 「>」
-    case ConditionType.GreaterThanOrEqualTo:       // 比較演算子: 「>=」
+    case ConditionType.MoreThan:                // 比較演算子: 「>」
+    case ConditionType.OrMore:       // 比較演算子: 「>=」
     case ConditionType.LessThan:                   // 比較演算子: 「<」
-    case ConditionType.LessThanOrEqualTo:          // 比較演算子: 「<=」
+    case ConditionType.OrLess:          // 比較演算子: 「<=」
       switch (key) {
       case SearchKey.StartTime:          // 放送開始時間
       case SearchKey.EndTime:            // 放送終了時間
@@ -140,8 +140,8 @@ internal static class SearchConditionValidator {
         break;
       }
       break;
-    case ConditionType.Contains:                  // 比較演算子: 「LIKE・・」
-    case ConditionType.NotContains:               // 比較演算子: 「NOT LIKE」
+    case ConditionType.Like:                  // 比較演算子: 「LIKE・・」
+    case ConditionType.NotLike:               // 比較演算子: 「NOT LIKE」
       switch (key) {
       case SearchKey.ServiceName:        // サービス名
       case SearchKey.EventName:          // イベント名
