@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Ixtevik.Tests")]
+
 namespace Ixtevik.Install
 {
     static class Program
