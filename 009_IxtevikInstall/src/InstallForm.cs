@@ -94,7 +94,8 @@ namespace Ixtevik.Install
         /// <param name="source">URL</param>
         private void LaunchBrowser(string source)
         {
-            ProcessStartInfo hyperLink = new ProcessStartInfo(source);
+            // Mono's shell execute gives up on URLs even where xdg-open exists, so there the system handler is started by name
+            ProcessStartInfo hyperLink = Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", source) : new ProcessStartInfo(source);
             Process p = new Process();
             try
             {
