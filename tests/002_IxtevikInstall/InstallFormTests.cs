@@ -59,7 +59,7 @@ namespace Ixtevik.Tests.Install
             target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 
         // Keeps the machine's .NET 4.6.2 key as it was before the test.
-        static void WithNdpKey(bool present, Action body)
+        internal static void WithNdpKey(bool present, Action body)
         {
             object install = null, release = null;
             using (var key = Registry.LocalMachine.OpenSubKey(NdpKey))
