@@ -52,13 +52,14 @@ namespace Ixtevik.Tests.Install
             XCloseDisplay(display);
         }
 
-        // With a board attached and the stand-ins beside the exe, Install runs the driver package's
+        // With a board attached and the stand-ins beside the exe, Install in either menu runs the driver package's
         // dpinst and then the application's setup to the end; Finish, enabled again only when the
         // install has ended, then closes the window.
-        [Test]
-        public void InstallRunsDriverThenSetupAndFinishCloses()
+        [TestCase("002_IxtevikInstall", "IxtevikInstall.exe", 190)]
+        [TestCase("009_IxtevikInstall", "IxtevikInstallMenu.exe", 170)]
+        public void InstallRunsDriverThenSetupAndFinishCloses(string part, string exeName, int installTop)
         {
-            var exe = Path.Combine(Tool.Output("002_IxtevikInstall"), "IxtevikInstall.exe");
+            var exe = Path.Combine(Tool.Output(part), exeName);
             var dpinstLog = Path.GetTempFileName();
             var setupLog = Path.GetTempFileName();
             File.Delete(dpinstLog);
@@ -75,7 +76,7 @@ namespace Ixtevik.Tests.Install
                     try
                     {
                         Thread.Sleep(5000);
-                        Click(277 + 135, 190 + 19);
+                        Click(277 + 135, installTop + 19);
                         for (int i = 0; i < 600 && !File.Exists(setupLog); i++) Thread.Sleep(100);
                         for (int i = 0; i < 30 && !menu.HasExited; i++)
                         {
