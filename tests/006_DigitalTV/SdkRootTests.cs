@@ -42,6 +42,7 @@ namespace Ixtevik.Tests.DigitalTV
             Assert.That(eventSeen.WaitOne(2000), Is.True);
             Assert.That(device.GetIChannelControl(1).GetSignalParameter().Level, Is.GreaterThan(0));
             Assert.Throws<ArgumentOutOfRangeException>(() => device.GetIChannelControl(9));
+            Assert.That(device.GetICasControl(1).GetCasInfo().CasId.Value, Is.EqualTo(0x0005));
         }
 
         [Test]
