@@ -25,10 +25,10 @@ internal struct NativeEventHandle
     public uint Parameter;
 }
 
-// EventManagerとネイティブのイベント登録を結ぶバッファ
+// EventManagerとネイティブのイベント登録を結ぶバッファ (EventManager allocates it with 8 bytes)
 internal struct NativeEventBuffer
 {
-    public IntPtr Owner;
+    public int Registered;
     public int Cookie;
 }
 
@@ -79,7 +79,7 @@ internal static unsafe class Module1
     // NativeEventBuffer constructor
     public static NativeEventBuffer* b(NativeEventBuffer* buffer)
     {
-        buffer->Owner = IntPtr.Zero;
+        buffer->Registered = 0;
         buffer->Cookie = 0;
         return buffer;
     }
@@ -87,34 +87,23 @@ internal static unsafe class Module1
     // Registers the buffer's owner with the driver; native events come back through RaiseEvent.
     public static void a(NativeEventBuffer* buffer, EventManager owner)
     {
-        var handle = GCHandle.Alloc(owner, GCHandleType.Weak);
-        buffer->Owner = GCHandle.ToIntPtr(handle);
-        IntPtr ownerPtr = buffer->Owner;
+        var weakOwner = new WeakReference(owner);
         int cookie;
-        TunerLibrary.RegisterEventSink((code, parameter) => Dispatch(ownerPtr, code, parameter), out cookie);
+        TunerLibrary.RegisterEventSink((code, parameter) => Dispatch(weakOwner.Target as EventManager, code, parameter), out cookie);
         buffer->Cookie = cookie;
+        buffer->Registered = 1;
     }
 
     // NativeEventBuffer destructor
     public static void a(NativeEventBuffer* buffer)
     {
-        if (buffer->Owner == IntPtr.Zero) return;
+        if (buffer->Registered == 0) return;
         TunerLibrary.UnregisterEventSink(buffer->Cookie);
-        GCHandle.FromIntPtr(buffer->Owner).Free();
-        buffer->Owner = IntPtr.Zero;
+        buffer->Registered = 0;
     }
 
-    private static void Dispatch(IntPtr ownerPtr, uint code, uint parameter)
+    private static void Dispatch(EventManager owner, uint code, uint parameter)
     {
-        EventManager owner;
-        try
-        {
-            owner = GCHandle.FromIntPtr(ownerPtr).Target as EventManager;
-        }
-        catch (InvalidOperationException)
-        {
-            return;
-        }
         if (owner == null) return;
         var handle = (NativeEventHandle*)b((uint)sizeof(NativeEventHandle));
         handle->Code = code;
