@@ -15,8 +15,7 @@ namespace Ixtevik.Tests.Install
         public void SecondStartOpensNoSecondWindow()
         {
             var exe = Path.Combine(Tool.Output("002_IxtevikInstall"), "IxtevikInstall.exe");
-            var pi = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
-            pi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var pi = Tool.StartInfo(exe);
             using (var first = Process.Start(pi))
             {
                 try
@@ -33,6 +32,7 @@ namespace Ixtevik.Tests.Install
                 }
             }
         }
+
         [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")] static extern int XDisplayWidth(IntPtr display, int screen);
         [DllImport("libX11.so.6")] static extern int XDisplayHeight(IntPtr display, int screen);
@@ -64,8 +64,7 @@ namespace Ixtevik.Tests.Install
             var setupLog = Path.GetTempFileName();
             File.Delete(dpinstLog);
             File.Delete(setupLog);
-            var pi = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false, WorkingDirectory = Path.GetDirectoryName(exe) };
-            pi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var pi = Tool.StartInfo(exe);
             pi.EnvironmentVariables["DTVI2C_HWIDS"] = @"USB\VID_0F00&PID_0300";
             pi.EnvironmentVariables["DPINST_LOG"] = dpinstLog;
             pi.EnvironmentVariables["SETUP_LOG"] = setupLog;

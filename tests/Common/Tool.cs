@@ -11,15 +11,21 @@ namespace Ixtevik.Tests
 
         public static string Output(string part) => Path.Combine(Root, part, "bin", "Debug");
 
-        public static int Run(string exePath, string args, out string output, IDictionary<string, string> env = null)
+        public static ProcessStartInfo StartInfo(string exePath, string args = "")
         {
             var pi = new ProcessStartInfo("mono", "\"" + exePath + "\" " + args)
             {
                 UseShellExecute = false,
-                RedirectStandardOutput = true,
                 WorkingDirectory = Path.GetDirectoryName(exePath),
             };
             pi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return pi;
+        }
+
+        public static int Run(string exePath, string args, out string output, IDictionary<string, string> env = null)
+        {
+            var pi = StartInfo(exePath, args);
+            pi.RedirectStandardOutput = true;
             if (env != null)
             {
                 foreach (var pair in env) pi.EnvironmentVariables[pair.Key] = pair.Value;
