@@ -297,8 +297,9 @@ namespace Ixtevik.Install
                 if (ret == DialogResult.OK)
                 {
                     // Opens the download page with the system's default handler after the user
-                    // clicks OK.
-                    Process.Start("https://www.microsoft.com/ja-jp/download/details.aspx?id=53345");
+                    // clicks OK; Mono's shell execute gives up on URLs, so there xdg-open is started by name.
+                    string url = "https://www.microsoft.com/ja-jp/download/details.aspx?id=53345";
+                    Process.Start(Environment.OSVersion.Platform == PlatformID.Unix ? new ProcessStartInfo("xdg-open", url) : new ProcessStartInfo(url));
                 }
             }
         }

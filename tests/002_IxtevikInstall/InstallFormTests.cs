@@ -9,7 +9,7 @@ using NUnit.Framework;
 namespace Ixtevik.Tests.Install
 {
     // The install form run in the test process: its Install click is raised on the form's own
-    // message loop, and each message box it opens is recorded and answered with Cancel.
+    // message loop, and each message box it opens is recorded and answered.
     [Apartment(System.Threading.ApartmentState.STA)]
     public class InstallFormTests
     {
@@ -17,7 +17,7 @@ namespace Ixtevik.Tests.Install
 
         // Runs the form until it closes: clicks Install, and once the install has ended
         // (Install is enabled again) clicks Finish. Returns the texts of the message boxes shown.
-        static List<string> ClickInstallThenFinish(InstallForm form, out string status)
+        static List<string> ClickInstallThenFinish(InstallForm form, out string status, DialogResult answer = DialogResult.Cancel)
         {
             var boxes = new List<string>();
             var install = (Button)Field(form, "installButton");
@@ -33,7 +33,7 @@ namespace Ixtevik.Tests.Install
                     if (open != form && open.Visible && !open.IsDisposed && open.DialogResult == DialogResult.None)
                     {
                         boxes.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open));
-                        open.DialogResult = DialogResult.Cancel;
+                        open.DialogResult = answer;
                         return;
                     }
                 }
@@ -102,15 +102,19 @@ namespace Ixtevik.Tests.Install
             });
         }
 
-        // Without the .NET 4.6.2 key the prompt comes before the install; with no board attached
-        // the platform check stops the install.
+        // Without the .NET 4.6.2 key the prompt comes before the install; OK hands the download
+        // page to the system handler and the menu goes on, until the platform check (no board
+        // attached) stops the install.
         [Test]
         public void MissingDotNet462KeyPrompts()
         {
             Environment.SetEnvironmentVariable("DTVI2C_HWIDS", null);
             WithNdpKey(false, () =>
             {
-                var boxes = ClickInstallThenFinish(new InstallForm(), out string status);
+                List<string> boxes = null;
+                string status = null;
+                var url = Ixtevik.Tests.FakeXdgOpen.UrlOpenedBy(() => boxes = ClickInstallThenFinish(new InstallForm(), out status, DialogResult.OK));
+                Assert.AreEqual("https://www.microsoft.com/ja-jp/download/details.aspx?id=53345", url);
                 CollectionAssert.AreEqual(new[] { MessageManager.NEED_DOTNET_FRAMEWORK462, MessageManager.BOARD_NOT_FOUND_MESSAGE }, boxes);
                 StringAssert.EndsWith(MessageManager.ALL_ABORT_MESSAGE, status);
             });

@@ -1,9 +1,7 @@
 extern alias menu;
 using System;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using InstallForm = menu::Ixtevik.Install.InstallForm;
@@ -35,31 +33,18 @@ namespace Ixtevik.Tests.InstallMenu
             }
         }
 
-        // A click hands the URL to the system handler: an xdg-open placed first on PATH records it.
+        // A click hands the URL to the system handler.
         [Test]
         public void ClickOpensUrlThroughSystemHandler()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "xdg-open-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            var opened = Path.Combine(dir, "opened");
-            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
-            var path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
-            try
+            var url = FakeXdgOpen.UrlOpenedBy(() =>
             {
                 using (var form = new InstallForm())
                 {
                     Raise(UrlButton(form), "OnClick");
                 }
-                for (int i = 0; i < 100 && !File.Exists(opened); i++) Thread.Sleep(100);
-                Assert.AreEqual("http://www.ixtevik.example", File.ReadAllText(opened).Trim());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", path);
-                Directory.Delete(dir, true);
-            }
+            });
+            Assert.AreEqual("http://www.ixtevik.example", url);
         }
     }
 }

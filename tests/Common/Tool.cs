@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -35,6 +36,33 @@ namespace Ixtevik.Tests
                 output = proc.StandardOutput.ReadToEnd();
                 proc.WaitForExit();
                 return proc.ExitCode;
+            }
+        }
+    }
+
+    // An xdg-open placed first on PATH that records the URL it is handed, as the system handler would receive it.
+    public static class FakeXdgOpen
+    {
+        // Runs body and returns the URL handed to xdg-open meanwhile, or null.
+        public static string UrlOpenedBy(Action body)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "xdg-open-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var opened = Path.Combine(dir, "opened");
+            File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+            Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+            try
+            {
+                body();
+                for (int i = 0; i < 100 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+                return File.Exists(opened) ? File.ReadAllText(opened).Trim() : null;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(dir, true);
             }
         }
     }
