@@ -7,11 +7,13 @@ namespace Ixtevik.CognitiveModel
     /// コンテンツ情報
     /// </summary>
     [JsonObject("content")]
-    public partial class ContentData
+    public class ContentData
     {
         /// <summary>
         /// ID
         /// PISクライアントUUID、ロゴUUID、デザインテンプレートUUID等
+        /// コンテント@を一意に識別するために与えられるID
+        /// <para>（1以上）  </para>
         /// </summary>
         [JsonProperty("id", DefaultValueHandling = DefaultValueHandling.Ignore), DefaultValue(null)]
         public string ContentId { set; get; }

@@ -12,7 +12,7 @@ namespace Ixtevik.CognitiveModel
     /// デバイス名
     /// 辞書型で来る
     /// </summary>
-    public partial class DeviceName : Dictionary<String, string>
+    public class DeviceName : Dictionary<String, string>
     {
         /// <summary>
         /// コンストラクタ

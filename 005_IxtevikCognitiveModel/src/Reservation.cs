@@ -12,6 +12,7 @@ namespace Ixtevik.CognitiveModel
     {
         /// <summary>
         /// 予約ID
+        /// [必須]対象が保持する予約を一意に識別するために与えられるID
         /// </summary>
         [JsonProperty("id")]
         public UInt32 ReservationId { set; get; }

@@ -34,6 +34,7 @@ namespace Ixtevik.CognitiveModel
 
         /// <summary>
         /// 番組サービスID
+        /// サービスを一意に識別するために与えられるID
         /// </summary>
         [JsonProperty("service_id")]
         public UInt32 ServiceId { set; get; }
