@@ -11,6 +11,9 @@ using DigitalTvTuner;
 using Ixtevik.DigitalTV;
 using Ixtevik.DigitalTV.Type;
 
+// The tests play a master process on the stand-in tuner and read the device it reports.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Ixtevik.Tests")]
+
 // ネイティブ制御ブロック
 internal struct ArthurControl
 {
@@ -111,12 +114,19 @@ internal static unsafe class Module1
         owner.RaiseEvent(null, new NativeEventArgs(parameter, handle));
     }
 
-    // Driver result check shared by the controls
-    public static void Check(int result, string method, string category)
+    // Driver result check shared by the controls: a not-found id is the caller's argument
+    // (paramName) where the call takes one, else an internal error
+    public static void Check(int result, string method, string category, string paramName = null)
     {
-        if (result == TunerLibrary.Ok) return;
+        if (result == TunerLibrary.Ok)
+        {
+            return;
+        }
         Logger.e("LOG " + method + " native error " + result, category);
-        if (result == TunerLibrary.NotFound) throw new ArgumentOutOfRangeException("id");
+        if (result == TunerLibrary.NotFound && paramName != null)
+        {
+            throw new ArgumentOutOfRangeException(paramName);
+        }
         throw new InvalidOperationException("Error occurred while internal method.");
     }
 }

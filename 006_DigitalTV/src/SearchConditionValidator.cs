@@ -126,10 +126,10 @@ internal static class SearchConditionValidator {
         break;
       }
       break;
-    case ConditionType.MoreThan:                // 比較演算子: 「>」
-    case ConditionType.OrMore:       // 比較演算子: 「>=」
+    case ConditionType.MoreThan:                   // 比較演算子: 「>」
+    case ConditionType.OrMore:                     // 比較演算子: 「>=」
     case ConditionType.LessThan:                   // 比較演算子: 「<」
-    case ConditionType.OrLess:          // 比較演算子: 「<=」
+    case ConditionType.OrLess:                     // 比較演算子: 「<=」
       switch (key) {
       case SearchKey.StartTime:          // 放送開始時間
       case SearchKey.EndTime:            // 放送終了時間
@@ -140,8 +140,8 @@ internal static class SearchConditionValidator {
         break;
       }
       break;
-    case ConditionType.Like:                  // 比較演算子: 「LIKE・・」
-    case ConditionType.NotLike:               // 比較演算子: 「NOT LIKE」
+    case ConditionType.Like:                      // 比較演算子: 「LIKE・・」
+    case ConditionType.NotLike:                   // 比較演算子: 「NOT LIKE」
       switch (key) {
       case SearchKey.ServiceName:        // サービス名
       case SearchKey.EventName:          // イベント名

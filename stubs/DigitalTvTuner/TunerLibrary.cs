@@ -4,9 +4,11 @@
  * machine has no tuner, so this file keeps one small in-memory tuner: one capture device, a few
  * services per broadcast type with their programmes, reservations, recorded contents, mail,
  * partitions and settings. Each call answers from that state and returns 0 or an error code like
- * the native library; events go to the registered sinks on a pool thread, as the driver's
- * callback thread would. The tuner is built when the first session opens and dropped when the
- * last one closes (power on/off). Compiled into 006 through its csproj.
+ * the native library; events go to the registered sinks one at a time, in the order they are
+ * raised, on one callback thread at a time. A Record reservation is recorded when its start time comes
+ * (the content appears at once and EvContentUpdate is raised). The tuner is built when the first
+ * session opens and dropped when the last one closes (power on/off). Compiled into 006 through its
+ * csproj.
  */
 using System;
 using System.Collections.Generic;
@@ -15,7 +17,7 @@ using System.Threading;
 
 namespace DigitalTvTuner
 {
-    internal sealed class TunerDevice { public uint Id; public string Name; public int Type; public int Capability; public char Drive; public ushort SignalLevel; public ushort CasId; }
+    internal sealed class TunerDevice { public uint Id; public string Name; public int Type; public int Capability; public char Drive; public ushort SignalLevel; public ushort CasId; public ushort[] CasGroupIds; public byte RmpGeneration; public byte RmpHead; public ulong RmpBody; public int OutputCapability; }
     internal sealed class TunerService { public uint Key; public int BroadcastType; public ushort NetworkId; public ushort TsId; public ushort ServiceId; public string Name; public int ServiceType; public uint Number; public uint PhysicalChannel; public bool Active; }
     internal sealed class TunerProgram { public uint Id; public uint ServiceKey; public ushort EventId; public DateTime Start; public TimeSpan Duration; public string Name; public string Description; public byte Genre; }
     internal sealed class TunerReservation { public uint Id; public uint ServiceKey; public ushort EventId; public DateTime Start; public TimeSpan Duration; public int Type; public int Priority; public string Title; }
@@ -31,11 +33,14 @@ namespace DigitalTvTuner
         public const uint EvDeviceDetected = 0x0101, EvDeviceDetectionComplete = 0x0102;
         public const uint EvReservationAdd = 0x0201, EvReservationDelete = 0x0202;
         public const uint EvProgramScanStart = 0x0301, EvProgramScanComplete = 0x0302, EvProgramScanAbort = 0x0303;
-        public const uint EvNewMail = 0x0401, EvContentUpdate = 0x0501, EvSettingChanged = 0x0601;
+        public const uint EvContentUpdate = 0x0501;
 
         static readonly object sync = new object();
         static readonly Dictionary<int, Action<uint, uint>> sinks = new Dictionary<int, Action<uint, uint>>();
         static readonly HashSet<int> sessions = new HashSet<int>();
+        static readonly Queue<KeyValuePair<uint, uint>> pending = new Queue<KeyValuePair<uint, uint>>();
+        static readonly List<Timer> recordings = new List<Timer>();
+        static bool delivering;
         static int nextHandle = 1;
         static uint nextId;
         static TunerDevice device;
@@ -51,7 +56,9 @@ namespace DigitalTvTuner
         static void PowerOn()
         {
             nextId = 1;
-            device = new TunerDevice { Id = 1, Name = "Stand-in DTV tuner", Type = 1, Capability = 0x04 | 0x08, Drive = 'T', SignalLevel = 72, CasId = 0x0005 };
+            device = new TunerDevice { Id = 1, Name = "Stand-in DTV tuner", Type = 1, Capability = 0x04 | 0x08, Drive = 'T', SignalLevel = 72, CasId = 0x0005,
+                CasGroupIds = new ushort[] { 0x0101, 0x0102 }, RmpGeneration = 1, RmpHead = 0x12, RmpBody = 0x3456789AUL,
+                OutputCapability = 0x01 | 0x02 };
             services = new List<TunerService>();
             programs = new List<TunerProgram>();
             var names = new Dictionary<int, string[]> { { 1, new[] { "TR General", "TR Education" } }, { 2, new[] { "BS One", "BS Two" } }, { 4, new[] { "CS Movie", "CS Sports" } }, { 16, new[] { "1Seg General" } } };
@@ -80,10 +87,40 @@ namespace DigitalTvTuner
             suspended = false;
         }
 
+        // Called under sync: queues the event; one callback thread at a time hands the queue on in
+        // order. It is not a pool thread: work the sinks queue from a pool thread may run last-first.
         static void Raise(uint code, uint parameter)
         {
-            Action<uint, uint>[] targets = sinks.Values.ToArray();
-            ThreadPool.QueueUserWorkItem(_ => { foreach (var sink in targets) sink(code, parameter); });
+            pending.Enqueue(new KeyValuePair<uint, uint>(code, parameter));
+            if (delivering)
+            {
+                return;
+            }
+            delivering = true;
+            new Thread(Deliver) { IsBackground = true }.Start();
+        }
+
+        static void Deliver()
+        {
+            while (true)
+            {
+                KeyValuePair<uint, uint> next;
+                Action<uint, uint>[] targets;
+                lock (sync)
+                {
+                    if (pending.Count == 0)
+                    {
+                        delivering = false;
+                        return;
+                    }
+                    next = pending.Dequeue();
+                    targets = sinks.Values.ToArray();
+                }
+                foreach (var sink in targets)
+                {
+                    sink(next.Key, next.Value);
+                }
+            }
         }
 
         static int Check(int session)
@@ -107,6 +144,11 @@ namespace DigitalTvTuner
             lock (sync)
             {
                 if (!sessions.Remove(session)) return InvalidHandle;
+                if (sessions.Count == 0)
+                {
+                    foreach (var timer in recordings) timer.Dispose();
+                    recordings.Clear();
+                }
                 return Ok;
             }
         }
@@ -128,8 +170,19 @@ namespace DigitalTvTuner
                 devices = null;
                 if (Check(session) != Ok) return InvalidHandle;
                 devices = new[] { device };
-                Raise(EvDeviceDetected, device.Id);
-                Raise(EvDeviceDetectionComplete, 1);
+                return Ok;
+            }
+        }
+
+        // Device search: lists the devices and reports each to every client (master and slaves).
+        public static int DetectDevices(int session, out TunerDevice[] devices)
+        {
+            lock (sync)
+            {
+                int result = EnumDevices(session, out devices);
+                if (result != Ok) return result;
+                foreach (var found in devices) Raise(EvDeviceDetected, found.Id);
+                Raise(EvDeviceDetectionComplete, (uint)devices.Length);
                 return Ok;
             }
         }
@@ -239,7 +292,24 @@ namespace DigitalTvTuner
                 reservation.Id = id;
                 reservations.Add(id, reservation);
                 Raise(EvReservationAdd, id);
+                if (reservation.Type == 1)
+                {
+                    long wait = Math.Max(0L, Math.Min((long)int.MaxValue, (long)(reservation.Start - DateTime.Now).TotalMilliseconds));
+                    recordings.Add(new Timer(_ => Record(reservation), null, wait, Timeout.Infinite));
+                }
                 return Ok;
+            }
+        }
+
+        // A Record reservation's start time has come: its recording is listed as a content.
+        static void Record(TunerReservation reservation)
+        {
+            lock (sync)
+            {
+                if (sessions.Count == 0 || !reservations.Remove(reservation.Id)) return;
+                uint contentId = nextId++;
+                contents.Add(contentId, new TunerContent { Id = contentId, ServiceKey = reservation.ServiceKey, Title = reservation.Title, Start = reservation.Start, Duration = reservation.Duration, PartitionId = 1, Thumbnail = contentId + ".jpg" });
+                Raise(EvContentUpdate, contentId);
             }
         }
 
@@ -325,7 +395,6 @@ namespace DigitalTvTuner
                 if (Check(session) != Ok) return InvalidHandle;
                 if (value == null) settings.Remove(name);
                 else settings[name] = value;
-                Raise(EvSettingChanged, 0);
                 return Ok;
             }
         }

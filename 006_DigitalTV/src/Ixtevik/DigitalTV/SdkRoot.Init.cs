@@ -62,7 +62,7 @@ namespace Ixtevik.DigitalTV
                 reservationControl_ = new ReservationControl(arthurCtrl_);
                 contentControl_ = new ContentControl(arthurCtrl_);
                 mailControl_ = new MailControl(arthurCtrl_);
-                systemControl_ = new SystemControl(arthurCtrl_);
+                systemControl_ = new SystemControl(arthurCtrl_, deviceControl_);
                 commandControl_ = new CommandControl(arthurCtrl_);
                 foreach (BaseControl control in Controls_())
                 {
@@ -98,6 +98,11 @@ namespace Ixtevik.DigitalTV
             switch (e.EventCode)
             {
                 case TunerLibrary.EvDeviceDetected:
+                    DeviceControl detecting = deviceControl_;
+                    if (detecting != null)
+                    {
+                        detecting.OnDeviceDetected_(e.Parameter);
+                    }
                     owner.InvokeHandler(DtvEvent.DeviceDetected, e.Parameter);
                     break;
                 case TunerLibrary.EvDeviceDetectionComplete:
@@ -120,6 +125,14 @@ namespace Ixtevik.DigitalTV
                         device.OnProgramScanEnd_(e.Parameter);
                     }
                     owner.InvokeHandler(e.EventCode == TunerLibrary.EvProgramScanComplete ? DtvEvent.ProgramScanComplete : DtvEvent.ProgramScanAbort, e.Parameter);
+                    break;
+                case TunerLibrary.EvContentUpdate:
+                    ContentControl content = contentControl_;
+                    if (content != null)
+                    {
+                        content.OnContentUpdate_();
+                    }
+                    owner.InvokeHandler(DtvEvent.ContentUpdate, e.Parameter);
                     break;
             }
         }
