@@ -52,7 +52,10 @@ internal static unsafe class Module1
     // wcsncpy_s: copies src (count uint.MaxValue = truncate) into dst of dstSize chars; 80 = STRUNCATE
     public static int a(char* dst, uint dstSize, char* src, uint count)
     {
-        if (dst == null || src == null || dstSize == 0) return 22;
+        if (dst == null || src == null || dstSize == 0)
+        {
+            return 22;
+        }
         uint i = 0;
         while (src[i] != '\0' && i < count)
         {
@@ -76,7 +79,10 @@ internal static unsafe class Module1
 
     public static void b(void* memory)
     {
-        if (memory != null) Marshal.FreeHGlobal((IntPtr)memory);
+        if (memory != null)
+        {
+            Marshal.FreeHGlobal((IntPtr)memory);
+        }
     }
 
     // NativeEventBuffer constructor
@@ -100,14 +106,20 @@ internal static unsafe class Module1
     // NativeEventBuffer destructor
     public static void a(NativeEventBuffer* buffer)
     {
-        if (buffer->Registered == 0) return;
+        if (buffer->Registered == 0)
+        {
+            return;
+        }
         TunerLibrary.UnregisterEventSink(buffer->Cookie);
         buffer->Registered = 0;
     }
 
     private static void Dispatch(EventManager owner, uint code, uint parameter)
     {
-        if (owner == null) return;
+        if (owner == null)
+        {
+            return;
+        }
         var handle = (NativeEventHandle*)b((uint)sizeof(NativeEventHandle));
         handle->Code = code;
         handle->Parameter = parameter;
@@ -145,7 +157,10 @@ internal static class DeviceInfoConverter
 {
     public static DeviceInfo CopyDeviceItem_(DeviceHandle handle)
     {
-        if (handle == null) throw new InvalidOperationException("Error occurred while internal method.");
+        if (handle == null)
+        {
+            throw new InvalidOperationException("Error occurred while internal method.");
+        }
         return new DeviceInfo { DeviceName = handle.Name, DeviceType = handle.Type, Capability = handle.Capability, DriveLetter = handle.DriveLetter };
     }
 
@@ -168,7 +183,10 @@ internal abstract unsafe class DeviceEntry : IDisposable
 
     protected DeviceEntry(ArthurControl* control)
     {
-        if (control == null) throw new ArgumentNullException("control");
+        if (control == null)
+        {
+            throw new ArgumentNullException("control");
+        }
         control_ = control;
     }
 
@@ -223,7 +241,10 @@ internal sealed class SdkSession : IDisposable
 
     public void Dispose()
     {
-        if (Handle != 0) TunerLibrary.CloseSession(Handle);
+        if (Handle != 0)
+        {
+            TunerLibrary.CloseSession(Handle);
+        }
         Handle = 0;
     }
 }
@@ -237,7 +258,10 @@ namespace Ixtevik.DtvTrace
 
         public static void Write(string message, string category)
         {
-            if (Enabled) Console.Error.WriteLine("[" + category + "] " + message);
+            if (Enabled)
+            {
+                Console.Error.WriteLine("[" + category + "] " + message);
+            }
             DebugLog.WriteTrace(message, category, 0);
         }
     }
