@@ -30,13 +30,7 @@ internal sealed partial class ConfigControl
     {
         get
         {
-            if (dispose_Complete_ || SdkRoot_ == null)
-            {
-                Logger.PutLog("LOG Ixtevik::DigitalTV::ConfigControl this object is already disposed.",
-                    "IConfig");
-                throw new InvalidOperationException("Error occurred while internal method.");
-            }
-            return SdkRoot_->Session;
+            return NativeConvert.Session(SdkRoot_, dispose_Complete_, "Ixtevik::DigitalTV::ConfigControl", "IConfig");
         }
     }
 

@@ -38,22 +38,30 @@ internal static class NativeConvert
         return control->Session;
     }
 
-    // 全放送波からサービスを探す（見つからなければ null）
-    public static TunerService FindService(int session, uint channelServiceId, string method, string category)
+    // 全放送波のサービス（チャンネルサービスIDごと）
+    public static Dictionary<uint, TunerService> LoadServices(int session, string method, string category)
     {
+        Dictionary<uint, TunerService> all = new Dictionary<uint, TunerService>();
         foreach (BroadcastTypes type in SingleBroadcastTypes)
         {
             TunerService[] services;
             Module1.Check(TunerLibrary.GetServices(session, (int)type, out services), method, category);
             foreach (TunerService service in services)
             {
-                if (service.Key == channelServiceId)
-                {
-                    return service;
-                }
+                all[service.Key] = service;
             }
         }
-        return null;
+        return all;
+    }
+
+    // バックグラウンド処理（中止可能）を開始する
+    public static BackgroundWorker StartWorker(DoWorkEventHandler work)
+    {
+        BackgroundWorker worker = new BackgroundWorker();
+        worker.WorkerSupportsCancellation = true;
+        worker.DoWork += work;
+        worker.RunWorkerAsync();
+        return worker;
     }
 
     public static ChannelInfo ToChannelInfo(TunerService s)
@@ -325,21 +333,11 @@ internal sealed partial class ProgramControl
 		}
 	}
 
-	// 放送波ごとのService Listを取り出して（キャッシュが無ければネイティブから読み込んで）条件に合うものを追加する
+	// 放送波ごとのService Listをネイティブから読み込んで条件に合うものを追加する
 	private void CollectServiceList(BroadcastTypes broadcastType, UInt16 serviceId, Dictionary<UInt32, ChannelInfo> serviceList, ListScope listScope)
 	{
-		Dictionary<UInt32, ChannelInfo> cache = GetServiceCache(broadcastType);
 		TunerService[] services;
 		Module1.Check(TunerLibrary.GetServices(Session_, (int)broadcastType, out services), "Ixtevik::DigitalTV::ProgramControl::CollectServiceList", "ProgramControl");
-		if (cache == null)
-		{
-			cache = new Dictionary<UInt32, ChannelInfo>();
-			foreach (TunerService s in services)
-			{
-				cache.Add(s.Key, NativeConvert.ToChannelInfo(s));
-			}
-			SetServiceCache(broadcastType, cache);
-		}
 		initialized = true;
 		foreach (TunerService s in services)
 		{
@@ -351,47 +349,7 @@ internal sealed partial class ProgramControl
 			{
 				continue;
 			}
-			ChannelInfo channel;
-			if (!cache.TryGetValue(s.Key, out channel))
-			{
-				channel = NativeConvert.ToChannelInfo(s);
-			}
-			serviceList[s.Key] = channel;
-		}
-	}
-
-	// 放送波ごとのService Listキャッシュ
-	private Dictionary<UInt32, ChannelInfo> GetServiceCache(BroadcastTypes broadcastType)
-	{
-		switch (broadcastType)
-		{
-			case BroadcastTypes.TR:
-				return terrestrialServices;
-			case BroadcastTypes.BS:
-				return bsServices;
-			case BroadcastTypes.CS:
-				return csServices;
-			default:
-				return oneSegmentServices;
-		}
-	}
-
-	private void SetServiceCache(BroadcastTypes broadcastType, Dictionary<UInt32, ChannelInfo> cache)
-	{
-		switch (broadcastType)
-		{
-			case BroadcastTypes.TR:
-				terrestrialServices = cache;
-				break;
-			case BroadcastTypes.BS:
-				bsServices = cache;
-				break;
-			case BroadcastTypes.CS:
-				csServices = cache;
-				break;
-			default:
-				oneSegmentServices = cache;
-				break;
+			serviceList[s.Key] = NativeConvert.ToChannelInfo(s);
 		}
 	}
 
@@ -435,8 +393,8 @@ internal sealed partial class ProgramControl
 			{
 				throw new InvalidOperationException("No Program Info");
 			}
-			TunerService service = NativeConvert.FindService(session, channelServiceId, "Ixtevik::DigitalTV::ProgramControl::GetProgramInfo", "IProgramControl");
-			return NativeConvert.ToProgramInfo(programs[index], service);
+			Dictionary<uint, TunerService> services = NativeConvert.LoadServices(session, "Ixtevik::DigitalTV::ProgramControl::GetProgramInfo", "IProgramControl");
+			return NativeConvert.ToProgramInfo(programs[index], services[channelServiceId]);
 		}
 		catch (Exception ex)
 		{
@@ -633,10 +591,7 @@ internal partial class ContentControl
 		ProcessContentInfo();
 		requestEvent = new AutoResetEvent(false);
 		completedEvent = new AutoResetEvent(false);
-		worker = new BackgroundWorker();
-		worker.WorkerSupportsCancellation = true;
-		worker.DoWork += OnDoWork;
-		worker.RunWorkerAsync();
+		worker = NativeConvert.StartWorker(OnDoWork);
 		workerRunning = true;
 	}
 
@@ -677,10 +632,12 @@ internal partial class ContentControl
 		int session = Session_;
 		TunerContent[] items;
 		Module1.Check(TunerLibrary.GetContents(session, out items), "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
+		Dictionary<uint, TunerService> services = NativeConvert.LoadServices(session, "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
 		Dictionary<UInt32, ContentInfo> loaded = new Dictionary<UInt32, ContentInfo>();
 		foreach (TunerContent c in items)
 		{
-			TunerService service = NativeConvert.FindService(session, c.ServiceKey, "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
+			TunerService service;
+			services.TryGetValue(c.ServiceKey, out service);
 			loaded.Add(c.Id, NativeConvert.ToContentInfo(c, service));
 		}
 		Dictionary<UInt32, ContentInfo> previous = contents;
@@ -852,7 +809,11 @@ internal partial class ContentControl
 		{
 			return;
 		}
-		List<ContentInfo> original = new List<ContentInfo>(found);
+		Dictionary<UInt32, int> position = new Dictionary<UInt32, int>();
+		for (int i = 0; i < found.Count; i++)
+		{
+			position.Add(found[i].ContentId, i);
+		}
 		found.Sort(delegate(ContentInfo x, ContentInfo y)
 		{
 			foreach (SortItem item in sortItems)
@@ -867,7 +828,7 @@ internal partial class ContentControl
 					return item.Order == OrderType.Descending ? -order : order;
 				}
 			}
-			return original.IndexOf(x).CompareTo(original.IndexOf(y));
+			return position[x.ContentId].CompareTo(position[y.ContentId]);
 		});
 	}
 
@@ -1037,7 +998,7 @@ internal partial class DeviceControl
     /// <summary>
     /// デバイス検出の通知: 既存のプレイヤーを残したまま一覧を読み直す（スレーブでも一覧に加わる）。
     /// </summary>
-    internal void OnDeviceDetected_(uint deviceId)
+    internal void OnDeviceDetected_()
     {
         if (dispose_Complete_)
         {
@@ -1317,17 +1278,8 @@ internal partial class PlaybackSession
         levelStopEvent = new AutoResetEvent(false);
         workerDoneEvent = new AutoResetEvent(false);
         levelPollInterval = (int)LevelCheckIntervalMs;
-        levelWorker = StartWorker_(ProcDoWoro);
-        monitorWorker = StartWorker_(OnSuspendRequest_);
-    }
-
-    private static BackgroundWorker StartWorker_(DoWorkEventHandler work)
-    {
-        BackgroundWorker worker = new BackgroundWorker();
-        worker.WorkerSupportsCancellation = true;
-        worker.DoWork += work;
-        worker.RunWorkerAsync();
-        return worker;
+        levelWorker = NativeConvert.StartWorker(ProcDoWoro);
+        monitorWorker = NativeConvert.StartWorker(OnSuspendRequest_);
     }
 
     // 信号レベル取得

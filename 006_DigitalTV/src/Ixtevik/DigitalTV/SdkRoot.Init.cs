@@ -101,7 +101,7 @@ namespace Ixtevik.DigitalTV
                     DeviceControl detecting = deviceControl_;
                     if (detecting != null)
                     {
-                        detecting.OnDeviceDetected_(e.Parameter);
+                        detecting.OnDeviceDetected_();
                     }
                     owner.InvokeHandler(DtvEvent.DeviceDetected, e.Parameter);
                     break;
