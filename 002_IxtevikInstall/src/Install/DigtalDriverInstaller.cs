@@ -227,8 +227,9 @@ namespace Ixtevik.Install.Install
                 {
                     try
                     {
-                        // Any copy failure ends the install with false before setup runs.
-                        CopyDirectory(DRIVER_SETUP_PATH, MODULE_COPY_PATH);
+                        // The driver folder lies beside the launcher, as in GetSetupPath. Any copy
+                        // failure ends the install with false before setup runs.
+                        CopyDirectory(Path.Combine(new FileInfo(Environment.GetCommandLineArgs()[0]).DirectoryName, DRIVER_SETUP_PATH), MODULE_COPY_PATH);
                     }
                     catch (Exception)
                     {
@@ -412,12 +413,14 @@ namespace Ixtevik.Install.Install
             {
                 Directory.CreateDirectory(destPath);
             }
-            // Tick count in ms names a fresh per-run folder, so earlier copies are not reused.
+            // Tick count in ms names a fresh per-run folder; one that is already there is not
+            // reused, and the copy fails.
             destPath += @"\" + Environment.TickCount + @"\";
-            if (!Directory.Exists(destPath))
+            if (Directory.Exists(destPath))
             {
-                Directory.CreateDirectory(destPath);
+                return null;
             }
+            Directory.CreateDirectory(destPath);
             try
             {
                 // The whole folder that holds the setup tool is copied, including subfolders.
@@ -441,7 +444,7 @@ namespace Ixtevik.Install.Install
             catch (Exception)
             {
                 // Clears the partial copy and returns null.
-                RemoveFromTempDir(destPath + SETUP_NAME);
+                RemoveFromTempDir(destPath + Path.GetFileName(SETUP_NAME));
                 return null;
             }
             if (OSChecker.IsMoreWindows8() || m_boardType == BoardType.PIX_DT300N || m_boardType == BoardType.XIT_STK100 || m_boardType == BoardType.XIT_STK110 || m_boardType == BoardType.XIT_STK110_LM)

@@ -114,7 +114,8 @@ namespace Ixtevik.Install.Install
                 // Win8以上ならmoduleファイルをコピーしておく
                 try
                 {
-                    this.CopyDirectory(DRIVER_SETUP_PATH, MODULE_COPY_PATH);
+                    // ドライバーのフォルダは実行ファイルの横にある(GetSetupPathと同じ)
+                    this.CopyDirectory(Path.Combine(new FileInfo(Environment.GetCommandLineArgs()[0]).DirectoryName, DRIVER_SETUP_PATH), MODULE_COPY_PATH);
 
                 }
                 catch (Exception ex)
@@ -276,10 +277,11 @@ namespace Ixtevik.Install.Install
                 Directory.CreateDirectory(tempDir);
             }
             tempDir += @"\" + System.Environment.TickCount + @"\";
-            if (!Directory.Exists(tempDir))
+            if (Directory.Exists(tempDir))
             {
-                Directory.CreateDirectory(tempDir);
+                return null;    // 既存のフォルダは使わない
             }
+            Directory.CreateDirectory(tempDir);
 
             try
             {
@@ -302,7 +304,7 @@ namespace Ixtevik.Install.Install
             }
             catch (Exception e)
             {
-                RemoveFromTempDir(tempDir + SETUP_NAME);
+                RemoveFromTempDir(tempDir + Path.GetFileName(SETUP_NAME));
                 return null;
             }
             if (OSChecker.IsMoreWindows8()){

@@ -187,10 +187,12 @@ namespace Ixtevik.Install.Install
                 Directory.CreateDirectory(tempPath);
             }
             tempPath += @"\" + Environment.TickCount + @"\";
-            if (!Directory.Exists(tempPath))
+            if (Directory.Exists(tempPath))
             {
-                Directory.CreateDirectory(tempPath);
+                //Never run the setup from a folder that was there before
+                return null;
             }
+            Directory.CreateDirectory(tempPath);
             //Copy Driver dir to Temp dir
             try
             {
