@@ -20,7 +20,8 @@ namespace Ixtevik.Install
 
         private StringFormat copyStringFormat = null;
         /// <summary>
-        /// The completion callback passes this handle to EndInstall to collect the result.
+        /// The handle BeginInstall returned; the completion callback collects the result with the
+        /// handle it is given, which may arrive before this field is set.
         /// </summary>
         private IAsyncResult ar;
 
@@ -51,8 +52,8 @@ namespace Ixtevik.Install
         private readonly SolidBrush writeBrush = new SolidBrush(Color.FromArgb(250, 250, 250));
 
         /// <summary>
-        /// Static and shared: the system event handlers set it, and the install completion callback
-        /// reads it to pick the abort message.
+        /// Static and shared: the install click clears it, the system event handlers set it, and the
+        /// install completion callback reads it to pick the abort message.
         /// </summary>
         public static bool stopInstallFlag = false;
 
@@ -87,6 +88,8 @@ namespace Ixtevik.Install
             {
                 components.Dispose();
             }
+            SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
+            SystemEvents.SessionEnded -= SystemEvents_SessionEnded;
             base.Dispose(disposing);
         }
 
@@ -172,7 +175,6 @@ namespace Ixtevik.Install
             {
                 proc.StartInfo = hps;
                 proc.Start();
-                proc.Kill();
                 proc.Dispose();
             }
             catch (Exception)
@@ -194,6 +196,8 @@ namespace Ixtevik.Install
             // .Net FrameworkのVersionが4.6.2以上でなければ、 メッセージ表示
             CheckDotNetFrameworkVersion();
             this.isInstall = true;
+            // A stop raised during an earlier install does not carry over to this one.
+            stopInstallFlag = false;
             // Passing append=false clears the previous run's status before new messages arrive.
             this.UpdateStatus("", false);
             this.installButton.Enabled = false;
@@ -214,7 +218,7 @@ namespace Ixtevik.Install
             ar = install.BeginInstall(delegate(IAsyncResult param)
             {
                 string finishMsg = "";
-                bool successed = install.EndInstall(ar);
+                bool successed = install.EndInstall(param);
                 // Even a successful install reports the abort message when stopInstallFlag was
                 // raised during it.
                 if (successed && !stopInstallFlag)

@@ -74,6 +74,8 @@ namespace Ixtevik.Install
             {
                 components.Dispose();
             }
+            Microsoft.Win32.SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
+            Microsoft.Win32.SystemEvents.SessionEnded -= SystemEvents_SessionEnded;
             base.Dispose(disposing);
         }
 
@@ -196,6 +198,7 @@ namespace Ixtevik.Install
         private void ClickInstallButton(object sender, EventArgs e)
         {
             isInstall = true;
+            stopInstallFlag = false;    // 前回のインストール中の中断は引き継がない
             //文言クリア
             UpdateStatus("", false);
             installButton.Enabled = false;
@@ -219,7 +222,7 @@ namespace Ixtevik.Install
             ar = install.BeginInstall(param0 =>
             {
                 String message = "";
-                bool result = install.EndInstall(ar);
+                bool result = install.EndInstall(param0);
                 if (result && !stopInstallFlag)
                 {
                     message = "\n\n" + MessageManager.ALL_FINISH_MESSAGE;

@@ -17,7 +17,7 @@ namespace Ixtevik.Tests.Install
 
         // Runs the form until it closes: clicks Install, and once the install has ended
         // (Install is enabled again) clicks Finish. Returns the texts of the message boxes shown.
-        static List<string> ClickInstallThenFinish(InstallForm form, out string status, DialogResult answer = DialogResult.Cancel)
+        internal static List<string> ClickInstallThenFinish(Form form, out string status, DialogResult answer = DialogResult.Cancel)
         {
             var boxes = new List<string>();
             var install = (Button)Field(form, "installButton");
@@ -87,11 +87,14 @@ namespace Ixtevik.Tests.Install
         }
 
         // No driver package lies beside the test runner, so the driver step fails: its error is
-        // shown, the run ends with the abort message, and Finish closes the window.
-        [Test]
-        public void FailedDriverStepEndsWithAbortMessage()
+        // shown, the run ends with the abort message, and Finish closes the window. A stop left
+        // raised by a resume during an earlier install is not reported again.
+        [TestCase(false)]
+        [TestCase(true)]
+        public void FailedDriverStepEndsWithAbortMessage(bool stoppedEarlier)
         {
             Environment.SetEnvironmentVariable("DTVI2C_HWIDS", @"USB\VID_0F00&PID_0300");
+            InstallForm.stopInstallFlag = stoppedEarlier;
             WithNdpKey(true, () =>
             {
                 var form = new InstallForm();

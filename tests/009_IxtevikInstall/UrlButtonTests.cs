@@ -46,5 +46,17 @@ namespace Ixtevik.Tests.InstallMenu
             });
             Assert.AreEqual("http://www.ixtevik.example", url);
         }
+
+        // A stop left raised by a resume during an earlier install is not reported again: the failed
+        // driver step (no package beside the test runner) shows only its own error.
+        [Test, Apartment(System.Threading.ApartmentState.STA)]
+        public void StopFromEarlierInstallIsNotReportedAgain()
+        {
+            Environment.SetEnvironmentVariable("DTVI2C_HWIDS", @"USB\VID_0F00&PID_0300");
+            InstallForm.stopInstallFlag = true;
+            var boxes = Ixtevik.Tests.Install.InstallFormTests.ClickInstallThenFinish(new InstallForm(), out string status);
+            CollectionAssert.AreEqual(new[] { "ドライバーの" + menu::Ixtevik.Install.MessageManager.INSTALL_ERROR_MESSAGE }, boxes);
+            StringAssert.EndsWith(menu::Ixtevik.Install.MessageManager.ALL_ABORT_MESSAGE, status);
+        }
     }
 }
