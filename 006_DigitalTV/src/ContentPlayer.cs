@@ -100,7 +100,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
       chapterIndex = 0u;
       do
       {
-        if (intervalList[(int)chapterIndex].Chapter && intervalList[(int)chapterIndex].StartPosition - 1000u < position && position < intervalList[(int)chapterIndex].StartPosition + 1000u)
+        if (intervalList[(int)chapterIndex].Chapter && intervalList[(int)chapterIndex].StartPosition < position + 1000u && position < intervalList[(int)chapterIndex].StartPosition + 1000u)
         {
           searchPosition = intervalList[(int)chapterIndex].StartPosition;
           onChapter = true;

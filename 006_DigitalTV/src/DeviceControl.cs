@@ -132,7 +132,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
                     }
                 }
 
-                lock (virtualDeviceList_)
+                lock (lock_VirtualDeviceList_)
                 {
                     if (virtualDeviceList_.Count == 0)
                     {

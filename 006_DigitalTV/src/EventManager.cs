@@ -67,9 +67,13 @@ internal class EventManager : IDisposable {
   public void RaiseEvent(Object pObject, NativeEventArgs aEventArgs) {
     if (!this.p_deleting) {
       this.p_rw_lock.AcquireReaderLock(-1);
-      this.p_handler(this, aEventArgs);
-      if (this.p_rw_lock.IsReaderLockHeld) {
-        this.p_rw_lock.ReleaseReaderLock();
+      try {
+        this.p_handler?.Invoke(this, aEventArgs);
+      }
+      finally {
+        if (this.p_rw_lock.IsReaderLockHeld) {
+          this.p_rw_lock.ReleaseReaderLock();
+        }
       }
     }
     if (aEventArgs != null) {

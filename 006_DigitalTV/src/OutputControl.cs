@@ -365,6 +365,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 						bitmapParameter.RelativeCoordinate = new RectangleF(x / (float)videoOutputPosition.Width, y / (float)videoOutputPosition.Height, width / (float)videoOutputPosition.Width, height / (float)videoOutputPosition.Height);
 						if (EmbeddedBitmaps.ContainsKey(bitmapParameter.Index))
 						{
+							EmbeddedBitmaps[bitmapParameter.Index].EmbeddedBitmap.Dispose();
 							EmbeddedBitmaps[bitmapParameter.Index] = bitmapParameter;
 						}
 						else

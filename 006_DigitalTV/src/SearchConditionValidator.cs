@@ -59,6 +59,7 @@ internal static class SearchConditionValidator {
     case SearchKey.BroadcastType:
       type = typeof(BroadcastTypes);
       break;
+    case SearchKey.TransportStreamId:
     case SearchKey.ServiceId:
     case SearchKey.EventId:
       type = typeof(UInt16);

@@ -266,6 +266,22 @@ namespace Ixtevik.Tests.DigitalTV
             Assert.That(content.GetContentList(none, null), Is.Empty);
             var wrongType = new Collection<SearchItem> { Where(SearchKey.ServiceId, ConditionType.Equal, 101) };
             Assert.Throws<ArgumentException>(() => content.GetContentList(wrongType, null));
+            var tsid = new Collection<SearchItem> { Where(SearchKey.TransportStreamId, ConditionType.Equal, (ushort)0x4010) };
+            Assert.DoesNotThrow(() => content.GetContentList(tsid, null));
+        }
+
+        // A native event that comes before anyone subscribed, or whose subscriber throws, leaves the
+        // event manager usable: later subscribers are not blocked.
+        [Test]
+        public void NativeEventWithoutOrWithFailingSubscriber()
+        {
+            var manager = new EventManager(OnEvent);
+            Assert.DoesNotThrow(() => manager.RaiseEvent(null, null));
+            EventRaisedHandler failing = delegate { throw new InvalidOperationException(); };
+            manager.EventRaised += failing;
+            Assert.Throws<InvalidOperationException>(() => manager.RaiseEvent(null, null));
+            Assert.IsTrue(System.Threading.Tasks.Task.Run(() => manager.EventRaised -= failing).Wait(2000), "unsubscribing is not blocked");
+            ((IDisposable)manager).Dispose();
         }
 
         [Test]

@@ -27,6 +27,7 @@ namespace Ixtevik.DigitalTV
             DigitalNumber = 0;
             BranchNumber = 0;
             ChannelServiceLogoId = 0;
+            TsRmpMakerID = null;
         }
 
         internal int ControlFlag { get; set; }

@@ -508,7 +508,7 @@ namespace Ixtevik.DigitalTV.Type
         /// <summary>
         /// Ja
         /// </summary>
-        JPN = 0x6A7061,
+        JPN = 0x6A706E,
 
         /// <summary>
         /// English
