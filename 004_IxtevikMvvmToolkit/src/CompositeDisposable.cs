@@ -70,7 +70,11 @@ namespace Ixtevik.MvvmToolkit
                 try
                 {
                     Monitor.Enter(SyncRoot, ref lockHelper);
-                    m_targetLists.ForEach(item => item.Dispose());
+                    if (m_disposed)
+                    {
+                        return;
+                    }
+                    m_targetLists.ForEach(item => item?.Dispose());
                     m_disposed = true;
                 }
                 finally
@@ -215,7 +219,7 @@ namespace Ixtevik.MvvmToolkit
             {
                 Monitor.Enter(this.SyncRoot, ref lockHelper);
                 this.ThrowExceptionIfDisposed();
-                this.m_targetLists.ForEach(obj => obj.Dispose());
+                this.m_targetLists.ForEach(obj => obj?.Dispose());
                 this.m_targetLists.Clear();
             }
             finally
@@ -341,8 +345,11 @@ namespace Ixtevik.MvvmToolkit
                 }
 
                 // リソースの確保はコンストラクタ内でやる
-                Monitor.Enter(syncRoot, ref m_acquiredLock);
-                m_enumerator = collection.GetEnumerator();
+                // (ロック中に写しを取り、ロックは持ち越さない: 別スレッドで Dispose されても解除できないため)
+                lock (syncRoot)
+                {
+                    m_enumerator = new List<T>(collection).GetEnumerator();
+                }
 
                 this.m_syncRoot = syncRoot;
             }

@@ -65,6 +65,18 @@ namespace Ixtevik.Tests.MvvmToolkit
             Assert.Throws<ObjectDisposedException>(() => items.Add(new Disposable()));
         }
 
+        // An enumerator disposed on another thread (a foreach with an await in it) leaves the
+        // collection usable from every thread.
+        [Test]
+        public void EnumeratorDisposedOnAnotherThreadLeavesCollectionUsable()
+        {
+            var items = new CompositeDisposable { new Disposable() };
+            var enumerator = items.GetEnumerator();
+            Assert.IsTrue(enumerator.MoveNext());
+            System.Threading.Tasks.Task.Run(() => enumerator.Dispose()).Wait();
+            Assert.IsTrue(System.Threading.Tasks.Task.Run(() => items.Add(new Disposable())).Wait(2000), "Add is not blocked");
+        }
+
         [Test]
         public void ListenersStopAfterDispose()
         {
