@@ -5,7 +5,7 @@ namespace Ixtevik.WebSocket.Data
         success,
         failure,
         // Names the handlers use; the wire keeps "success" / "failure".
-        Success = success, Successful = success, OK = success,
+        Success = success, OK = success,
         Failed = failure, NG = failure,
     }
 }
