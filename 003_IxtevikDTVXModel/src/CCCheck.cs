@@ -100,9 +100,12 @@ namespace Ixtevik.DTV_X.Model
 
 		private static string Calc(string text)
 		{			
-			MD5CryptoServiceProvider md5CSP = new MD5CryptoServiceProvider();
-			FileStream fs = new FileStream(text, FileMode.Open, FileAccess.Read);
-			byte[] hashValue = md5CSP.ComputeHash(fs);
+			byte[] hashValue;
+			using (MD5CryptoServiceProvider md5CSP = new MD5CryptoServiceProvider())
+			using (FileStream fs = new FileStream(text, FileMode.Open, FileAccess.Read))
+			{
+				hashValue = md5CSP.ComputeHash(fs);
+			}
 			StringBuilder buf = new StringBuilder();			
 			foreach (byte b in hashValue)
 			{
