@@ -45,6 +45,7 @@ namespace Ixtevik.DTV_X.Collaboration
             {
                 Module1.ahy(manager);
                 Module1.delete((void*)manager);
+                manager_ = null;
             }
         }
 
