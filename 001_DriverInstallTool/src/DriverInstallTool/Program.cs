@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Ixtevik.Install.Install;
 
 namespace DriverInstallTool
@@ -36,8 +35,7 @@ namespace DriverInstallTool
             // Install driver
             DigtalDriverInstaller installer = new DigtalDriverInstaller();
             installer.TargetProduct = InstallProductName;
-            int res = installer.Install(DPInst_Visible);
-            Environment.ExitCode = res;
+            Environment.ExitCode = installer.Install(DPInst_Visible);
          }
 
         private static bool ParseArgument(string[] args)
@@ -45,12 +43,12 @@ namespace DriverInstallTool
             string nextArg = null;
             
             //Check Product Name
-            for (int i = 0; i < args.Count(); ++i)
+            for (int i = 0; i < args.Length; ++i)
             {
                 nextArg = args[i];
                 if (nextArg.Equals(ProductNameArg))
                 {
-                    if (i + 1 >= args.Count())
+                    if (i + 1 >= args.Length)
                     {
                         return false;
                     }
