@@ -97,12 +97,12 @@ namespace Ixtevik.Install.Install
             }
 
             //Copy dpinst to temprary directory
-            string tempDpDir = CopyToTempDir(setupPath);
+            string tempSetupPath = CopyToTempDir(setupPath);
 
             // Launch driver setup
             try
             {
-                ProcessStartInfo pi = new ProcessStartInfo(tempDpDir);
+                ProcessStartInfo pi = new ProcessStartInfo(tempSetupPath);
                 int waitTime = 0;
                 if (visible)
                 {
@@ -169,7 +169,7 @@ namespace Ixtevik.Install.Install
                 }
 
                 //Remove dpinst from temprary directory
-                RemoveFromTempDir(tempDpDir);
+                RemoveFromTempDir(tempSetupPath);
             }
         }
 
@@ -202,7 +202,7 @@ namespace Ixtevik.Install.Install
                     SearchOption.AllDirectories);
                 foreach (string copyFile in copyFiles)
                 {
-                    string copyToDir = String.Copy(tempPath);
+                    string copyToDir = tempPath;
 
                     /***Make child directory*/
                     string copyFilePath = Path.GetDirectoryName(copyFile);
