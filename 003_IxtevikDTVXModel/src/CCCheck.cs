@@ -44,8 +44,7 @@ namespace Ixtevik.DTV_X.Model
 		{
 			string hashVal = GetRegistryVaule(m_hashKey, idx.ToString()) as string;
 			if (hashVal == null) hashVal = String.Empty;
-			string newStr = RotateHash(hashVal);
-			return newStr; 
+			return RotateHash(hashVal);
 		}
 
 		private static bool SetData(int idx)
@@ -89,7 +88,7 @@ namespace Ixtevik.DTV_X.Model
 				string path = GetRegistryVaule(m_stvxKey, "AppPath") as string;
 
 				string fname = Path.Combine(path, m_hashFileNameFromIdx[idx]);
-				return Calc(fname);
+				return CalcMD5(fname);
 			}
 			catch( Exception  )
 			{
@@ -98,11 +97,11 @@ namespace Ixtevik.DTV_X.Model
 
 		}
 
-		private static string Calc(string text)
+		private static string CalcMD5(string fileName)
 		{			
 			byte[] hashValue;
 			using (MD5CryptoServiceProvider md5CSP = new MD5CryptoServiceProvider())
-			using (FileStream fs = new FileStream(text, FileMode.Open, FileAccess.Read))
+			using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
 			{
 				hashValue = md5CSP.ComputeHash(fs);
 			}
