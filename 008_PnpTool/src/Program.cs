@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace PnpTool
@@ -54,12 +53,12 @@ namespace PnpTool
         static bool PargseArgs(string[] args)
         {
 
-            string t = null;
-            for (int i = 0; i < args.Count(); i++)
+            string arg = null;
+            for (int i = 0; i < args.Length; i++)
             {
-                t = args[i];
+                arg = args[i];
 
-                if (t.Equals("PnPScan"))
+                if (arg.Equals("PnPScan"))
                 {
                     Mode = PnpToolMode.Scan;
                 }
