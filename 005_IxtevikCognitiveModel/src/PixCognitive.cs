@@ -24,13 +24,13 @@ namespace Ixtevik.CognitiveModel
         public Ixtevik.Common.IPixLogger LoggerHandle { get; set; }
 
         /// <summary>初期化</summary>
-        /// <param name="initParam1">サービスのアドレス</param>
-        /// <param name="initParam2">PISクライアントUUID</param>
-        public void Initialize(string initParam1, string initParam2)
+        /// <param name="serviceAddress">サービスのアドレス</param>
+        /// <param name="clientId">PISクライアントUUID</param>
+        public void Initialize(string serviceAddress, string clientId)
         {
-            var address = initParam1.EndsWith("/") ? initParam1 : initParam1 + "/";
+            var address = serviceAddress.EndsWith("/") ? serviceAddress : serviceAddress + "/";
             var client = new HttpClient { BaseAddress = new Uri(address) };
-            client.DefaultRequestHeaders.Add(ClientIdHeader, initParam2);
+            client.DefaultRequestHeaders.Add(ClientIdHeader, clientId);
 
             if (_client != null)
             {

@@ -8,8 +8,8 @@ namespace Ixtevik.CognitiveModel.Interface
     public interface IPixCognitive
     {
         void Initialize(
-            string initParam1,
-            string initParam2);
+            string serviceAddress,
+            string clientId);
 
         Ixtevik.Common.IPixLogger LoggerHandle { get; set; }
 
