@@ -53,8 +53,7 @@ namespace Ixtevik.MvvmToolkit
             }
             else
             {
-                var operation = RunAsync(action, priority);
-                operation.GetAwaiter().GetResult();
+                RunAsync(action, priority).GetAwaiter().GetResult();
             }
         }
 

@@ -99,7 +99,6 @@ namespace Ixtevik.MvvmToolkit.Commands
             public void CallHandlers(object sender, EventArgs e)
             {
                 var handlers = m_handlers;
-                var dispatcher = DispatcherHelper.UIDispatcher;
                 Action<EventHandler> invokehandler = DispatcherHelper.CheckAccess()
                     ? (Action<EventHandler>)(obj => obj.Invoke(sender, e))
 #pragma warning disable CS4014

@@ -129,8 +129,7 @@ namespace Ixtevik.MvvmToolkit.EventListeners
                 throw new ArgumentNullException("conversion");
             }
 
-            var result = conversion((sender, e) => ReceiveEvent(listenerWeakReference, sender, e));
-            return result;
+            return conversion((sender, e) => ReceiveEvent(listenerWeakReference, sender, e));
         }
 
 
