@@ -27,8 +27,7 @@ namespace Ixtevik.WebSocket
             }
 
             // Response.
-            i<bool> epgPopup = new i<bool>(epgPopupSetting);
-            SendResponse("resEpgPopup", epgPopup);
+            SendResponse("resEpgPopup", new ValueResponse<bool>(epgPopupSetting));
 
             return;
         }

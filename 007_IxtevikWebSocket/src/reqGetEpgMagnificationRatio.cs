@@ -27,8 +27,7 @@ namespace Ixtevik.WebSocket
             }
 
             // Response.
-            h<byte> resp = new h<byte>(ratio);
-            SendResponse("resGetEpgMagnificationRatio", resp);
+            SendResponse("resGetEpgMagnificationRatio", new ValueResponse<byte>(ratio));
 
             return;
         }

@@ -22,8 +22,7 @@ namespace Ixtevik.WebSocket
                 errorText_ = "[EXCEPTION] reqProgramThumbnail.exec " + ex.ToString();
             }
 
-            PowerOnOff<bool> isEnable = new PowerOnOff<bool>(isGetEnable);
-            SendResponse("resProgramThumbnail", isEnable);
+            SendResponse("resProgramThumbnail", new ValueResponse<bool>(isGetEnable));
         }
     }
 }

@@ -31,8 +31,7 @@ namespace Ixtevik.WebSocket
             }
 
             // Response.
-            f<uint> objCnt = new f<uint>(count);
-            SendResponse("resSearchProgramCount", objCnt);
+            SendResponse("resSearchProgramCount", new ValueResponse<uint>(count));
 
             return;
         }
