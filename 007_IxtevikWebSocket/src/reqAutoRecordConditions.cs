@@ -18,7 +18,7 @@ namespace Ixtevik.WebSocket
             try
             {
                 bool ret = IReservationControl.GetAutoRecordConditions(out autoRecords, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

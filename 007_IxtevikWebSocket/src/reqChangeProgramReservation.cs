@@ -29,7 +29,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 ret = IReservationControl.ChangeReservation(reservationInfo, switchProgram, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -19,7 +19,7 @@ namespace Ixtevik.WebSocket
             {
                 // Exec.
                 bool ret = ISettingControl.GetEpgPopupSetting(out epgPopupSetting, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

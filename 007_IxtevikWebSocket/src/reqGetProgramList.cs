@@ -42,7 +42,7 @@ namespace Ixtevik.WebSocket
                 {
                     // Exec.
                     ret = IProgramControl.GetProgramList(dateSegment, broadcastType, serviceId, out programList, out errorText_);
-                    result_ = (ret) ? Result.Success : Result.Failed;
+                    result_ = (ret) ? Result.success : Result.failure;
                 }
             }
             catch (Exception e)

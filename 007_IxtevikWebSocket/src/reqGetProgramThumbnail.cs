@@ -22,7 +22,7 @@ namespace Ixtevik.WebSocket
                 UInt32 objectId = Convert.ToUInt32(((Dictionary<string, Object>)data)["objectId"]);
 
                 result = IProgramControl.GetProgramThumbnail(objectId, out program, out errorText_);
-                result_ = result ? Result.OK : Result.NG;
+                result_ = result ? Result.success : Result.failure;
             }
             catch (Exception ex)
             {

@@ -33,7 +33,7 @@ namespace Ixtevik.WebSocket
                     errorText_ = "[ERROR] reqGetReservationList, Not implement search function.";
                 }
 
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -25,7 +25,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 ret = IDtvControl.StartFilePlay(objectId, playmode, resume, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -24,7 +24,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 ret = IProgramControl.GetProgramInfo(objectId, out programInfo, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -19,7 +19,7 @@ namespace Ixtevik.WebSocket
             {
                 // Exec.
                 bool ret = IProgramControl.GetSearchConditions(out searchConditions, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -15,7 +15,7 @@ namespace Ixtevik.WebSocket
             try
             {
                 var result = ISettingControl.GetProgramThumbnailEnable(out isGetEnable, out errorText_);
-                result_ = result ? Result.OK : Result.NG;
+                result_ = result ? Result.success : Result.failure;
             }
             catch (Exception ex)
             {

@@ -23,7 +23,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 bool ret = IContentManageControl.SetSearchCondition(condition, out updateInfo, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -21,7 +21,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 bool ret = IReservationControl.RemoveAutoRecordCondition(removedId, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

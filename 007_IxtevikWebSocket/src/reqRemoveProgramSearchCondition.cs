@@ -28,7 +28,7 @@ namespace Ixtevik.WebSocket
                 {
                     // Exec.
                     ret = IProgramControl.RemoveSearchCondition(searchKey, out errorText_);
-                    result_ = (ret) ? Result.Success : Result.Failed;
+                    result_ = (ret) ? Result.success : Result.failure;
                 }
             }
             catch (Exception e)

@@ -26,7 +26,7 @@ namespace Ixtevik.WebSocket
                 // Exec.
                 ArrayList reservationIds = (ArrayList)param["objectIds"];
                 ret = IReservationControl.RemoveReservations(removedObjectIds, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

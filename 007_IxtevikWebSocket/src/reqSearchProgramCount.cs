@@ -23,7 +23,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 bool ret = IProgramControl.SearchProgramListCount(condition, out count, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -15,7 +15,7 @@ namespace Ixtevik.WebSocket
                 var keyCode = Ixtevik.WebSocket.Utility.Convert.ToBmlKey(data["keyCode"]);
                 var pressed = System.Convert.ToBoolean(data["pressed"]);
                 var result = IDtvControl.SetBmlKey(keyCode, pressed, out errorText_);
-                result_ = result ? Result.Success : Result.Failed;
+                result_ = result ? Result.success : Result.failure;
             }
             catch (Exception ex)
             {

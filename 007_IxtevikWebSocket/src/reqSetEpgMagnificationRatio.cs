@@ -21,7 +21,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 bool ret = ISettingControl.SetEpgMagnificationRatio(ratio, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

@@ -14,7 +14,7 @@ namespace Ixtevik.WebSocket
                 var data = (Dictionary<string, object>)jsondata["Data"];
                 var segment = Ixtevik.WebSocket.Utility.Convert.ToSegmentSelectType(data["segment"]);
                 var result = IDtvControl.SetSegmentSelectType(segment, out errorText_);
-                result_ = result ? Result.Success : Result.Failed;
+                result_ = result ? Result.success : Result.failure;
             }
             catch (Exception ex)
             {

@@ -32,7 +32,7 @@ namespace Ixtevik.WebSocket
 
                 // Exec.
                 ret = IReservationControl.SetReservation(reservationInfo, out objectId, out errorText_);
-                result_ = (ret) ? Result.Success : Result.Failed;
+                result_ = (ret) ? Result.success : Result.failure;
             }
             catch (Exception e)
             {

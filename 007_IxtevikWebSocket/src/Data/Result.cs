@@ -4,8 +4,5 @@ namespace Ixtevik.WebSocket.Data
     {
         success,
         failure,
-        // Names the handlers use; the wire keeps "success" / "failure".
-        Success = success, OK = success,
-        Failed = failure, NG = failure,
     }
 }
