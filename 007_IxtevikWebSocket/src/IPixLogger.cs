@@ -10,7 +10,3 @@ namespace Ixtevik.Common
         void Fatal(string message, string category);
     }
 }
-
-namespace Ixtevik.Common.IxtevikLogger
-{
-}

@@ -1,4 +1,3 @@
-using Ixtevik.Common.IxtevikLogger;
 using Ixtevik.WebSocket.Data;
 using System;
 using System.Collections.Generic;
