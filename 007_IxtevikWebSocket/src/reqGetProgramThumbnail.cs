@@ -10,7 +10,7 @@ namespace Ixtevik.WebSocket
 
         protected override void exec(Dictionary<string, Object> jsondata)
         {
-            Logger.Debug($"[ENT] reqGetProgramThumbnail.exec", Category);
+            Logger.Debug("[ENT] reqGetProgramThumbnail.exec", Category);
 
             Program program = null;
             try
@@ -18,7 +18,7 @@ namespace Ixtevik.WebSocket
                 bool result = false;
 
                 var data = (Dictionary<string, Object>)jsondata["Data"];
-                UInt32 objectId = Convert.ToUInt32(((Dictionary<string, Object>)data)["objectId"]);
+                UInt32 objectId = Convert.ToUInt32(data["objectId"]);
 
                 result = IProgramControl.GetProgramThumbnail(objectId, out program, out errorText_);
                 result_ = result ? Result.success : Result.failure;

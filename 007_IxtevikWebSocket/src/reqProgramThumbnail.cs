@@ -8,7 +8,7 @@ namespace Ixtevik.WebSocket
     {
         protected override void exec(Dictionary<string, Object> jsondata)
         {
-            Logger.Debug($"[ENT] reqProgramThumbnail.exec", Category);
+            Logger.Debug("[ENT] reqProgramThumbnail.exec", Category);
 
             bool isGetEnable = false;
             try
