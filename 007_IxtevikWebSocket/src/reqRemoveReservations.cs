@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Ixtevik.WebSocket.Data;
 using System.Diagnostics;
-using System.Collections;
 
 namespace Ixtevik.WebSocket
 {
@@ -24,7 +23,6 @@ namespace Ixtevik.WebSocket
                 removedObjectIds = Utility.Convert.ToObjectIds(param["objectIds"]);
 
                 // Exec.
-                ArrayList reservationIds = (ArrayList)param["objectIds"];
                 ret = IReservationControl.RemoveReservations(removedObjectIds, out errorText_);
                 result_ = (ret) ? Result.success : Result.failure;
             }
