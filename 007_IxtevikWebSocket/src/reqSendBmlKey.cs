@@ -12,7 +12,7 @@ namespace Ixtevik.WebSocket
             try
             {
                 var data = (Dictionary<string, object>)jsondata["Data"];
-                var keyCode = Ixtevik.WebSocket.Utility.Convert.ToBmlKey(data["keyCode"]);
+                var keyCode = Utility.Convert.ToBmlKey(data["keyCode"]);
                 var pressed = System.Convert.ToBoolean(data["pressed"]);
                 var result = IDtvControl.SetBmlKey(keyCode, pressed, out errorText_);
                 result_ = result ? Result.success : Result.failure;

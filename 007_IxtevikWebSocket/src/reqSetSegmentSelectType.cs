@@ -12,7 +12,7 @@ namespace Ixtevik.WebSocket
             try
             {
                 var data = (Dictionary<string, object>)jsondata["Data"];
-                var segment = Ixtevik.WebSocket.Utility.Convert.ToSegmentSelectType(data["segment"]);
+                var segment = Utility.Convert.ToSegmentSelectType(data["segment"]);
                 var result = IDtvControl.SetSegmentSelectType(segment, out errorText_);
                 result_ = result ? Result.success : Result.failure;
             }
