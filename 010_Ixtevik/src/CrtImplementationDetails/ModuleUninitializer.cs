@@ -8,7 +8,7 @@ using System.Runtime.Versioning;
 using System.Threading;
 using System.Security;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	internal class ModuleUninitializer : Stack
 	{

@@ -6,7 +6,7 @@ using System.Runtime.Versioning;
 using System.Security;
 using System.Runtime.Serialization;
 
-namespace b
+namespace CrtImplementationDetails
 {
 	[Serializable]
 	internal class OpenMPWithMultipleAppdomainsException : Exception
