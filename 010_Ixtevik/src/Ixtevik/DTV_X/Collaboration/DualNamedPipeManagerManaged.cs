@@ -18,7 +18,7 @@ namespace Ixtevik.DTV_X.Collaboration
 		{
 			if (disposing)
 			{
-                ayl();
+                ReleaseManager();
 			}
 		}
 		public void Dispose()
