@@ -11,12 +11,12 @@ namespace msclr.interop
 
         unsafe void ReleaseBuffer()
         {
-            Module1.axk((void*)_ptr);
+            Module1.delete_array((void*)_ptr);
         }
 
         unsafe void FinalizeBuffer()
         {
-            Module1.axk((void*)_ptr);
+            Module1.delete_array((void*)_ptr);
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -24,7 +24,7 @@ namespace msclr.interop
         {
             if (disposing)
             {
-                Module1.axk((void*)_ptr);
+                Module1.delete_array((void*)_ptr);
             }
             else
             {

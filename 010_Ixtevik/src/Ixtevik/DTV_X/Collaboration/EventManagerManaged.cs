@@ -19,7 +19,7 @@ namespace Ixtevik.DTV_X.Collaboration
 			{
 				if (memory != null)
 				{
-					created = Module1.ahx(memory);
+					created = Module1.EventManager_ctor(memory);
 					constructed = true;
 				}
 				else
@@ -43,7 +43,7 @@ namespace Ixtevik.DTV_X.Collaboration
             EventManager* manager = manager_;
             if (manager != null)
             {
-                Module1.ahy(manager);
+                Module1.EventManager_dtor(manager);
                 Module1.delete((void*)manager);
                 manager_ = null;
             }
@@ -56,7 +56,7 @@ namespace Ixtevik.DTV_X.Collaboration
 			{
 				return 6u;
 			}
-			return Module1.aia(manager);
+			return Module1.EventManager_Close(manager);
 		}
 
 		public unsafe uint Set()
@@ -66,7 +66,7 @@ namespace Ixtevik.DTV_X.Collaboration
 			{
 				return 6u;
 			}
-			return Module1.aib(manager);
+			return Module1.EventManager_Set(manager);
 		}
 
 		public unsafe uint Reset()
@@ -76,7 +76,7 @@ namespace Ixtevik.DTV_X.Collaboration
 			{
 				return 6u;
 			}
-			return Module1.aic(manager);
+			return Module1.EventManager_Reset(manager);
 		}
 
 		public unsafe uint Wait(uint dwMilliseconds)
@@ -86,7 +86,7 @@ namespace Ixtevik.DTV_X.Collaboration
 			{
 				return 6u;
 			}
-			return Module1.aid(manager, dwMilliseconds);
+			return Module1.EventManager_Wait(manager, dwMilliseconds);
 		}
 
 		public unsafe IntPtr Handle()

@@ -16,7 +16,7 @@ namespace Ixtevik.DTV_X.Collaboration
                 {
                     if (memory != null)
                     {
-                        created = Module1.aiv(memory);
+                        created = Module1.NamedPipeClient_ctor(memory);
                         constructed = true;
                     }
                     else

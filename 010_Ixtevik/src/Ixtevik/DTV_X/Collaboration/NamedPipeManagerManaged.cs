@@ -28,14 +28,14 @@ namespace Ixtevik.DTV_X.Collaboration
 		}
 		public unsafe uint Close()
 		{
-            return Module1.aio(manager_);
+            return Module1.NamedPipeManager_Close(manager_);
 		}
 
 		protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 		{
 			if (disposing)
 			{
-                ayi();
+                ReleaseManager();
 			}
 		}
 		public void Dispose()

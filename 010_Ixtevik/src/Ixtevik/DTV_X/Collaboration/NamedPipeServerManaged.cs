@@ -16,7 +16,7 @@ namespace Ixtevik.DTV_X.Collaboration
                 {
                     if (memory != null)
                     {
-                        created = Module1.air(memory);
+                        created = Module1.NamedPipeServer_ctor(memory);
                         constructed = true;
                     }
                     else
