@@ -22,10 +22,10 @@ namespace msclr.interop
       {
          foreach (var item in _clean_up_list)
          {
-            IDisposable ptr = (item as IDisposable);
-            if (ptr != null)
+            IDisposable disposable = item as IDisposable;
+            if (disposable != null)
             {
-                ptr.Dispose();
+                disposable.Dispose();
             }
          }
       }
