@@ -44,8 +44,7 @@ namespace msclr.interop
         System.IntPtr _ip;
         public unsafe UnicodeStringMarshaler(char** _to_object, string _from_object)
         {
-                IntPtr buffer = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(_from_object);
-                this._ip = buffer;
+                this._ip = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(_from_object);
                 *_to_object = (char*)_ip.ToPointer();
         }
 

@@ -92,14 +92,11 @@ namespace Ixtevik.DTV_X.Collaboration
 		public unsafe IntPtr Handle()
 		{
             EventManager* manager = manager_;
-			IntPtr handle;
 			if (manager == null)
 			{
-				System.IntPtr empty = new System.IntPtr(0);
-				return empty;
+				return IntPtr.Zero;
 			}
-			handle = new System.IntPtr(*(int*)manager);
-			return handle;
+			return new System.IntPtr(*(int*)manager);
 		}
 
         protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
