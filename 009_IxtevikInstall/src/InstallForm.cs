@@ -219,10 +219,10 @@ namespace Ixtevik.Install
              }
 
             //インストール実行
-            ar = install.BeginInstall(param0 =>
+            ar = install.BeginInstall(asyncResult =>
             {
                 String message = "";
-                bool result = install.EndInstall(param0);
+                bool result = install.EndInstall(asyncResult);
                 if (result && !stopInstallFlag)
                 {
                     message = "\n\n" + MessageManager.ALL_FINISH_MESSAGE;
@@ -231,7 +231,7 @@ namespace Ixtevik.Install
                 {
                     message = "\n\n" + MessageManager.ALL_ABORT_MESSAGE;
                 }
-                Invoke(new System.EventHandler((g, param1) =>
+                Invoke(new System.EventHandler((_, _) =>
                    {
                        UpdateStatus(message, true);
                        FinishInstall();
@@ -257,7 +257,7 @@ namespace Ixtevik.Install
             DialogResult result = DialogResult.Cancel;
             if (message != null)
             {
-                Invoke(new EventHandler((param0, param1) =>
+                Invoke(new EventHandler((_, _) =>
                 {
                     result = System.Windows.Forms.MessageBox.Show(message, this.Text,
                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -271,7 +271,7 @@ namespace Ixtevik.Install
             DialogResult result = DialogResult.Cancel;
             if (message != null)
             {
-                Invoke(new EventHandler((param0, param1) =>
+                Invoke(new EventHandler((_, _) =>
                 {
                     result = System.Windows.Forms.MessageBox.Show(message, this.Text,
                         MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
@@ -284,7 +284,7 @@ namespace Ixtevik.Install
         {
             if (message != null)
             {
-                Invoke(new EventHandler((param0, param1) =>
+                Invoke(new EventHandler((_, _) =>
                 {
                     UpdateStatus(message, false);
                 }));
