@@ -428,7 +428,7 @@ namespace Ixtevik.Install.Install
                 string[] list = Directory.GetFiles(sourcePath, "*", SearchOption.AllDirectories);
                 foreach (string path in list)
                 {
-                    string dirPath = string.Copy(destPath);
+                    string dirPath = destPath;
                     string subDir = Path.GetDirectoryName(path);
                     // Files in subfolders keep their relative path. Example: source D:\Drv\x64 and
                     // file D:\Drv\x64\sub\a.inf give destPath + "sub" as their folder, while

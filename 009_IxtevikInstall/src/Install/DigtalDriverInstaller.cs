@@ -290,7 +290,7 @@ namespace Ixtevik.Install.Install
 
                 foreach (string setupSubFilePath in setupSubFiles)
                 {
-                    String tempSubFileDir = string.Copy(tempDir);
+                    String tempSubFileDir = tempDir;
 
                     String setupSubFileDir = Path.GetDirectoryName(setupSubFilePath);
                     if (setupDir.CompareTo(setupSubFileDir) < 0)
