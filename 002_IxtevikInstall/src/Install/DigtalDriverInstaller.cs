@@ -357,7 +357,7 @@ namespace Ixtevik.Install.Install
                 {
                     // Waits up to LAUNCH_WAIT_TIME; false means the tool was still running at the
                     // timeout.
-                    ret = proc.WaitForExit((int)LAUNCH_WAIT_TIME);
+                    ret = proc.WaitForExit(LAUNCH_WAIT_TIME);
                 }
                 if (ret)
                 {
