@@ -263,36 +263,36 @@ namespace Ixtevik.Install
         private void CheckDotNetFrameworkVersion()
         {
             // True means the prompt is needed; every failure path leaves it true.
-            bool isFirst = true;
+            bool needsFramework = true;
             try
             {
                 // A missing key gives a null ndpKey, and the resulting exception is caught, so the
                 // prompt is shown; a value that is not an int fails the cast the same way.
                 using (RegistryKey ndpKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full"))
                 {
-                    object oRetVal = ndpKey.GetValue("Install");
-                    if ((int)oRetVal != 1)
+                    object installValue = ndpKey.GetValue("Install");
+                    if ((int)installValue != 1)
                     {
                         throw new Exception();
                     }
                     else
                     {
-                        object oReleaseKey = ndpKey.GetValue("Release");
+                        object releaseValue = ndpKey.GetValue("Release");
 
-                        if ((int)oReleaseKey < 394802)// 4.5.2 = 379893, 4.6 = 393295, 4.6.2 = 394802
+                        if ((int)releaseValue < 394802)// 4.5.2 = 379893, 4.6 = 393295, 4.6.2 = 394802
                         {
                             throw new Exception();
                         }
                     }
                     // Reached only when Install is 1 and Release is at least the threshold.
-                    isFirst = false;
+                    needsFramework = false;
                 }
             }
             catch (Exception)
             {
-                isFirst = true;
+                needsFramework = true;
             }
-            if (isFirst)
+            if (needsFramework)
             {
                 // .NETフレームワークバージョンチェック
                 DialogResult ret = Confirm(MessageManager.NEED_DOTNET_FRAMEWORK462);
