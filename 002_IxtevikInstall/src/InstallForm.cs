@@ -169,11 +169,11 @@ namespace Ixtevik.Install
         /// <param name="source">起動するファイルを指定する</param>
         private void LaunchBrowser(string source)
         {
-            ProcessStartInfo hps = new ProcessStartInfo(source);
+            ProcessStartInfo hyperLink = new ProcessStartInfo(source);
             Process proc = new Process();
             try
             {
-                proc.StartInfo = hps;
+                proc.StartInfo = hyperLink;
                 proc.Start();
                 proc.Dispose();
             }
@@ -215,10 +215,10 @@ namespace Ixtevik.Install
                 this.UpdateStatus("\n" + MessageManager.ALL_ABORT_MESSAGE, true);
                 return;
             }
-            ar = install.BeginInstall(delegate(IAsyncResult param)
+            ar = install.BeginInstall(delegate(IAsyncResult asyncResult)
             {
                 string finishMsg = "";
-                bool successed = install.EndInstall(param);
+                bool successed = install.EndInstall(asyncResult);
                 // Even a successful install reports the abort message when stopInstallFlag was
                 // raised during it.
                 if (successed && !stopInstallFlag)
@@ -437,8 +437,8 @@ namespace Ixtevik.Install
         {
             // The restart starts only after the user confirms with OK; the arguments ask for an
             // immediate restart.
-            DialogResult message_ret = Confirm(MessageManager.REBOOT_OKCANCEL_MESSAGE);
-            if (message_ret == DialogResult.OK)
+            DialogResult result = Confirm(MessageManager.REBOOT_OKCANCEL_MESSAGE);
+            if (result == DialogResult.OK)
             {
                 Process.Start(new ProcessStartInfo
                     {
