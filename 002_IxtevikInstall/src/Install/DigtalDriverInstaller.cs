@@ -74,10 +74,10 @@ namespace Ixtevik.Install.Install
         /// <summary>
         /// 独自コンストラクタ
         /// </summary>
-        /// <param name="bType">取り扱いボードタイプ</param>
-        public DigtalDriverInstaller(BoardType bType)
+        /// <param name="boardType">取り扱いボードタイプ</param>
+        public DigtalDriverInstaller(BoardType boardType)
         {
-            m_boardType = bType;
+            m_boardType = boardType;
         }
 
         #endregion
