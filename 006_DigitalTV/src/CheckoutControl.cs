@@ -23,7 +23,7 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
     /// <summary>
     /// Returns true only when Title is null. In that case the title bytes before offset 256 are
     /// left untouched, while a null GenreName writes a zero character at byte 256. Each string is
-    /// copied to temporary unmanaged memory for Module1.a, and any result other than 0 or 80 throws
+    /// copied to temporary unmanaged memory for NativeLayer.CopyString, and any result other than 0 or 80 throws
     /// InvalidOperationException.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
@@ -40,7 +40,7 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
         if (parameter.Title != null)
         {
             alloc_mem = Marshal.StringToHGlobalUni(parameter.Title);
-            retval = Module1.a((char*)initParam, 128u,
+            retval = NativeLayer.CopyString((char*)initParam, 128u,
                 (char*)alloc_mem.ToPointer(), uint.MaxValue);
             // The unmanaged copy is freed before the result is checked, so it is released even
             // when the next lines throw.
@@ -56,7 +56,7 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
         if (parameter.GenreName != null)
         {
             alloc_mem_genre = Marshal.StringToHGlobalUni(parameter.GenreName);
-            retval = Module1.a((char*)((byte*)initParam + 256), 512u,
+            retval = NativeLayer.CopyString((char*)((byte*)initParam + 256), 512u,
                 (char*)alloc_mem_genre.ToPointer(), uint.MaxValue);
             Marshal.FreeHGlobal(alloc_mem_genre);
             if (retval != 0)

@@ -42,13 +42,13 @@ internal sealed partial class ConfigControl
         {
             return defaultValue;
         }
-        Module1.Check(result, "Ixtevik::DigitalTV::ConfigControl::Get" + name, "IConfig");
+        NativeLayer.Check(result, "Ixtevik::DigitalTV::ConfigControl::Get" + name, "IConfig");
         return (T)value;
     }
 
     private void Set_(string name, object value)
     {
-        Module1.Check(TunerLibrary.SetSetting(Session_, name, value),
+        NativeLayer.Check(TunerLibrary.SetSetting(Session_, name, value),
             "Ixtevik::DigitalTV::ConfigControl::Set" + name, "IConfig");
         isChanged_ = true;
     }
@@ -79,7 +79,7 @@ internal sealed partial class ConfigControl
     private TunerPartition[] Partitions_()
     {
         TunerPartition[] partitions;
-        Module1.Check(TunerLibrary.GetPartitions(Session_, out partitions),
+        NativeLayer.Check(TunerLibrary.GetPartitions(Session_, out partitions),
             "Ixtevik::DigitalTV::ConfigControl::GetPartitions", "IConfig");
         return partitions;
     }
@@ -180,7 +180,7 @@ internal sealed partial class ConfigControl
             {
                 throw new InvalidOperationException("Already registered.");
             }
-            Module1.Check(TunerLibrary.SetPartitionRegistered(Session_, partition.Id, true),
+            NativeLayer.Check(TunerLibrary.SetPartitionRegistered(Session_, partition.Id, true),
                 "Ixtevik::DigitalTV::ConfigControl::RegisterPartition", "IConfig");
         }
         catch (System.Exception ex)
@@ -206,7 +206,7 @@ internal sealed partial class ConfigControl
             {
                 throw new InvalidOperationException("Partition is selected.");
             }
-            Module1.Check(TunerLibrary.SetPartitionRegistered(Session_, partitionId, false),
+            NativeLayer.Check(TunerLibrary.SetPartitionRegistered(Session_, partitionId, false),
                 "Ixtevik::DigitalTV::ConfigControl::RemovePartition", "IConfig", "partitionId");
             if (partitionId == secondary)
             {

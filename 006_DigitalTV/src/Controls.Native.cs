@@ -45,7 +45,7 @@ internal static class NativeConvert
         foreach (BroadcastTypes type in SingleBroadcastTypes)
         {
             TunerService[] services;
-            Module1.Check(TunerLibrary.GetServices(session, (int)type, out services), method, category);
+            NativeLayer.Check(TunerLibrary.GetServices(session, (int)type, out services), method, category);
             foreach (TunerService service in services)
             {
                 all[service.Key] = service;
@@ -152,7 +152,7 @@ internal sealed class SystemControl : BaseControl, ISystemControl
         {
             throw new InvalidOperationException(suspend ? "Already suspended." : "Not suspended.");
         }
-        Module1.Check(result, method, "ISystemControl");
+        NativeLayer.Check(result, method, "ISystemControl");
     }
 
     // サスペンド: 開いているチャンネルの信号レベル監視も止める
@@ -228,7 +228,7 @@ internal sealed partial class CommandControl
 				{
 					throw new InvalidOperationException("Device is suspended.");
 				}
-				Module1.Check(result, "Ixtevik::DigitalTV::CommandControl::Synchronize", "ICommandControl");
+				NativeLayer.Check(result, "Ixtevik::DigitalTV::CommandControl::Synchronize", "ICommandControl");
 				return count;
 			}
 			finally
@@ -262,7 +262,7 @@ internal sealed partial class MailControl
 		{
 			int session = NativeConvert.Session(SdkRoot_, dispose_Complete_, "Ixtevik::DigitalTV::MailControl::GetMailList", "IMailControl");
 			TunerMail[] mails;
-			Module1.Check(TunerLibrary.GetMails(session, out mails), "Ixtevik::DigitalTV::MailControl::GetMailList", "IMailControl");
+			NativeLayer.Check(TunerLibrary.GetMails(session, out mails), "Ixtevik::DigitalTV::MailControl::GetMailList", "IMailControl");
 			Dictionary<uint, MailInfo> list = new Dictionary<uint, MailInfo>();
 			foreach (TunerMail m in mails)
 			{
@@ -292,7 +292,7 @@ internal sealed partial class MailControl
 		try
 		{
 			int session = NativeConvert.Session(SdkRoot_, dispose_Complete_, "Ixtevik::DigitalTV::MailControl::DeleteMail", "IMailControl");
-			Module1.Check(TunerLibrary.DeleteMail(session, mailId), "Ixtevik::DigitalTV::MailControl::DeleteMail", "IMailControl", "mailId");
+			NativeLayer.Check(TunerLibrary.DeleteMail(session, mailId), "Ixtevik::DigitalTV::MailControl::DeleteMail", "IMailControl", "mailId");
 			if (mailList != null)
 			{
 				mailList.Remove(mailId);
@@ -337,7 +337,7 @@ internal sealed partial class ProgramControl
 	private void CollectServiceList(BroadcastTypes broadcastType, UInt16 serviceId, Dictionary<UInt32, ChannelInfo> serviceList, ListScope listScope)
 	{
 		TunerService[] services;
-		Module1.Check(TunerLibrary.GetServices(Session_, (int)broadcastType, out services), "Ixtevik::DigitalTV::ProgramControl::CollectServiceList", "ProgramControl");
+		NativeLayer.Check(TunerLibrary.GetServices(Session_, (int)broadcastType, out services), "Ixtevik::DigitalTV::ProgramControl::CollectServiceList", "ProgramControl");
 		initialized = true;
 		foreach (TunerService s in services)
 		{
@@ -369,7 +369,7 @@ internal sealed partial class ProgramControl
 			{
 				throw new ArgumentOutOfRangeException("channelServiceId");
 			}
-			Module1.Check(result, "Ixtevik::DigitalTV::ProgramControl::GetProgramInfo", "IProgramControl");
+			NativeLayer.Check(result, "Ixtevik::DigitalTV::ProgramControl::GetProgramInfo", "IProgramControl");
 			DateTime now = DateTime.Now;
 			int current = -1;
 			for (int i = 0; i < programs.Length; i++)
@@ -450,7 +450,7 @@ internal sealed partial class ReservationControl
 	private Dictionary<UInt32, ReservationInfo> LoadReservationList()
 	{
 		TunerReservation[] reservations;
-		Module1.Check(TunerLibrary.GetReservations(Session_, out reservations), "Ixtevik::DigitalTV::ReservationControl::GetReservationList", "IReservationControl");
+		NativeLayer.Check(TunerLibrary.GetReservations(Session_, out reservations), "Ixtevik::DigitalTV::ReservationControl::GetReservationList", "IReservationControl");
 		Dictionary<UInt32, ReservationInfo> list = new Dictionary<UInt32, ReservationInfo>();
 		foreach (TunerReservation r in reservations)
 		{
@@ -541,7 +541,7 @@ internal sealed partial class ReservationControl
 				{
 					throw new ArgumentOutOfRangeException("reservation", "ChannelServiceId");
 				}
-				Module1.Check(result, "Ixtevik::DigitalTV::ReservationControl::SetReservation", "IReservationControl");
+				NativeLayer.Check(result, "Ixtevik::DigitalTV::ReservationControl::SetReservation", "IReservationControl");
 				return id;
 			}
 			finally
@@ -566,7 +566,7 @@ internal sealed partial class ReservationControl
 		try
 		{
 			int result = TunerLibrary.DeleteReservation(Session_, reservationId);
-			Module1.Check(result, "Ixtevik::DigitalTV::ReservationControl::DeleteReservation", "IReservationControl", "reservationId");
+			NativeLayer.Check(result, "Ixtevik::DigitalTV::ReservationControl::DeleteReservation", "IReservationControl", "reservationId");
 		}
 		catch (System.Exception ex)
 		{
@@ -631,7 +631,7 @@ internal partial class ContentControl
 	{
 		int session = Session_;
 		TunerContent[] items;
-		Module1.Check(TunerLibrary.GetContents(session, out items), "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
+		NativeLayer.Check(TunerLibrary.GetContents(session, out items), "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
 		Dictionary<uint, TunerService> services = NativeConvert.LoadServices(session, "Ixtevik::DigitalTV::ContentControl::ProcessContentInfo", "ContentControl");
 		Dictionary<UInt32, ContentInfo> loaded = new Dictionary<UInt32, ContentInfo>();
 		foreach (TunerContent c in items)
@@ -835,7 +835,7 @@ internal partial class ContentControl
 	private string GetThumbnailDirectory(UInt32 partitionId)
 	{
 		TunerPartition[] partitions;
-		Module1.Check(TunerLibrary.GetPartitions(Session_, out partitions), "Ixtevik::DigitalTV::ContentControl::GetThumbnailDirectory", "ContentControl");
+		NativeLayer.Check(TunerLibrary.GetPartitions(Session_, out partitions), "Ixtevik::DigitalTV::ContentControl::GetThumbnailDirectory", "ContentControl");
 		foreach (TunerPartition partition in partitions)
 		{
 			if (partition.Id == partitionId)
@@ -927,7 +927,7 @@ internal partial class DeviceControl
     {
         TunerDevice[] devices;
         int result = keepExisting ? TunerLibrary.EnumDevices(Session_, out devices) : TunerLibrary.DetectDevices(Session_, out devices);
-        Module1.Check(result, "Ixtevik::DigitalTV::DeviceControl::ReloadDevice", "DeviceControl");
+        NativeLayer.Check(result, "Ixtevik::DigitalTV::DeviceControl::ReloadDevice", "DeviceControl");
         bool changed = false;
         lock (lock_DeviceList_)
         {
@@ -1134,7 +1134,7 @@ partial class PageCacheTunerPlayer
     internal void UpdateDeviceInfo( )
     {
         TunerDevice device;
-        Module1.Check( TunerLibrary.GetDevice( Session_, NativeId_, out device ), "Ixtevik::DigitalTV::TunerPlayer::UpdateDeviceInfo", "TunerPlayer", "deviceId" );
+        NativeLayer.Check( TunerLibrary.GetDevice( Session_, NativeId_, out device ), "Ixtevik::DigitalTV::TunerPlayer::UpdateDeviceInfo", "TunerPlayer", "deviceId" );
         DeviceHandle handle = ( (DeviceEntry)this )._Deleted;
         handle.Name = device.Name;
         handle.Type = (DeviceType)device.Type;
@@ -1162,7 +1162,7 @@ partial class PageCacheTunerPlayer
         {
             throw new InvalidOperationException( "Not Scanning" );
         }
-        Module1.Check( result, "Ixtevik::DigitalTV::TunerPlayer::ScanCommand", "IProgramScanControl", "deviceId" );
+        NativeLayer.Check( result, "Ixtevik::DigitalTV::TunerPlayer::ScanCommand", "IProgramScanControl", "deviceId" );
     }
 
     private void b( )
@@ -1213,7 +1213,7 @@ partial class PageCacheTunerPlayer
         try
         {
             TunerDevice device;
-            Module1.Check( TunerLibrary.GetDevice( Session_, NativeId_, out device ), "Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl", "deviceId" );
+            NativeLayer.Check( TunerLibrary.GetDevice( Session_, NativeId_, out device ), "Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl", "deviceId" );
             List<CasId> groupIds = new List<CasId>();
             foreach ( ushort groupId in device.CasGroupIds )
             {
@@ -1287,7 +1287,7 @@ internal partial class PlaybackSession
     {
         ushort level, quality;
         int session = NativeConvert.Session(Control_, cfb, "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl");
-        Module1.Check(TunerLibrary.GetSignal(session, deviceId_, out level, out quality), "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl", "deviceId");
+        NativeLayer.Check(TunerLibrary.GetSignal(session, deviceId_, out level, out quality), "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl", "deviceId");
         return new SignalParameter { Level = level, Quality = quality };
     }
 
@@ -1455,7 +1455,7 @@ internal sealed unsafe partial class NativeEventArgs {
 
   private void a() {
     if (p_param != null) {
-      Module1.b((void*)p_param);
+      NativeLayer.Free((void*)p_param);
       p_param = null;
     }
   }

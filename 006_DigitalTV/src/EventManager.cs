@@ -19,21 +19,21 @@ internal class EventManager : IDisposable {
   public unsafe EventManager(EventHandler<DtvEventArgs> pfnNotify) {
     try {
       NativeEventBuffer* p_raw_ptr = null;
-      var p_memory = (NativeEventBuffer*)Module1.b(8u);
+      var p_memory = (NativeEventBuffer*)NativeLayer.Allocate(8u);
       var constructed = false;
       try {
         if (p_memory != null) {
-          p_raw_ptr = Module1.b(p_memory);
+          p_raw_ptr = NativeLayer.InitEventBuffer(p_memory);
         }
         constructed = true;
       }
       finally {
         if (!constructed) {
-          Module1.b((void*)p_memory);
+          NativeLayer.Free((void*)p_memory);
         }
       }
       this.p_this = p_raw_ptr;
-      Module1.a(p_raw_ptr, this);
+      NativeLayer.RegisterEventBuffer(p_raw_ptr, this);
       this.p_event += pfnNotify;
       this.p_rw_lock = new ReaderWriterLock();
       this.p_deleting = false;
@@ -57,8 +57,8 @@ internal class EventManager : IDisposable {
     if (p_raw_ptr != null) {
       var p_this = p_raw_ptr;
 
-      Module1.a(p_this);
-      Module1.b((void*)p_this);
+      NativeLayer.DestroyEventBuffer(p_this);
+      NativeLayer.Free((void*)p_this);
 
       this.p_this = null;
     }

@@ -1,6 +1,6 @@
 /*
  * The native layer under the managed controls: the control block they hold by pointer
- * (ArthurControl), the native event buffer and its entry points (Module1), the base classes of
+ * (ArthurControl), the native event buffer and its entry points (NativeLayer), the base classes of
  * the native-backed device entries, the session and the trace log. The tuner driver library
  * below it is DigitalTvTuner.TunerLibrary (stubs/DigitalTvTuner).
  */
@@ -47,10 +47,10 @@ internal struct SdCheckoutNativeBuffer
 
 internal delegate void EventRaisedHandler(object sender, NativeEventArgs e);
 
-internal static unsafe class Module1
+internal static unsafe class NativeLayer
 {
     // wcsncpy_s: copies src (count uint.MaxValue = truncate) into dst of dstSize chars; 80 = STRUNCATE
-    public static int a(char* dst, uint dstSize, char* src, uint count)
+    public static int CopyString(char* dst, uint dstSize, char* src, uint count)
     {
         if (dst == null || src == null || dstSize == 0)
         {
@@ -72,12 +72,12 @@ internal static unsafe class Module1
     }
 
     // operator new / delete
-    public static void* b(uint size)
+    public static void* Allocate(uint size)
     {
         return Marshal.AllocHGlobal((int)size).ToPointer();
     }
 
-    public static void b(void* memory)
+    public static void Free(void* memory)
     {
         if (memory != null)
         {
@@ -86,7 +86,7 @@ internal static unsafe class Module1
     }
 
     // NativeEventBuffer constructor
-    public static NativeEventBuffer* b(NativeEventBuffer* buffer)
+    public static NativeEventBuffer* InitEventBuffer(NativeEventBuffer* buffer)
     {
         buffer->Registered = 0;
         buffer->Cookie = 0;
@@ -94,7 +94,7 @@ internal static unsafe class Module1
     }
 
     // Registers the buffer's owner with the driver; native events come back through RaiseEvent.
-    public static void a(NativeEventBuffer* buffer, EventManager owner)
+    public static void RegisterEventBuffer(NativeEventBuffer* buffer, EventManager owner)
     {
         var weakOwner = new WeakReference(owner);
         int cookie;
@@ -104,7 +104,7 @@ internal static unsafe class Module1
     }
 
     // NativeEventBuffer destructor
-    public static void a(NativeEventBuffer* buffer)
+    public static void DestroyEventBuffer(NativeEventBuffer* buffer)
     {
         if (buffer->Registered == 0)
         {
@@ -120,7 +120,7 @@ internal static unsafe class Module1
         {
             return;
         }
-        var handle = (NativeEventHandle*)b((uint)sizeof(NativeEventHandle));
+        var handle = (NativeEventHandle*)Allocate((uint)sizeof(NativeEventHandle));
         handle->Code = code;
         handle->Parameter = parameter;
         owner.RaiseEvent(null, new NativeEventArgs(parameter, handle));
@@ -235,7 +235,7 @@ internal sealed class SdkSession : IDisposable
     public SdkSession()
     {
         int handle;
-        Module1.Check(TunerLibrary.OpenSession(out handle), "Ixtevik::DigitalTV::SdkSession::SdkSession", "SdkRoot");
+        NativeLayer.Check(TunerLibrary.OpenSession(out handle), "Ixtevik::DigitalTV::SdkSession::SdkSession", "SdkRoot");
         Handle = handle;
     }
 

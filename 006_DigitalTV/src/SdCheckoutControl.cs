@@ -38,7 +38,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
     }
     /// <summary>
     /// Returns true only when TextInfo is null, and then leaves the bytes before offset 256
-    /// untouched. A Module1.a result other than 0 or 80 is logged with its value and then thrown as
+    /// untouched. A NativeLayer.CopyString result other than 0 or 80 is logged with its value and then thrown as
     /// InvalidOperationException; by that point the unmanaged copy has already been freed.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
@@ -54,7 +54,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
         if (parameter.TextInfo != null)
         {
             alloc_mem = Marshal.StringToHGlobalUni(parameter.TextInfo);
-            retval = Module1.a((char*)initParam, 128u,
+            retval = NativeLayer.CopyString((char*)initParam, 128u,
                 (char*)alloc_mem.ToPointer(), uint.MaxValue);
             Marshal.FreeHGlobal(alloc_mem);
             if (retval != 0)

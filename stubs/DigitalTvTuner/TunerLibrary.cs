@@ -1,6 +1,6 @@
 /*
  * Stand-in for the digital TV tuner device and its native driver/SDK library, which 006_DigitalTV's
- * managed layer calls through its native layer (Module1, ArthurControl, NativeEventBuffer). This
+ * managed layer calls through its native layer (NativeLayer, ArthurControl, NativeEventBuffer). This
  * machine has no tuner, so this file keeps one small in-memory tuner: one capture device, a few
  * services per broadcast type with their programmes, reservations, recorded contents, mail,
  * partitions and settings. Each call answers from that state and returns 0 or an error code like

@@ -51,7 +51,7 @@ namespace Ixtevik.DigitalTV
             session_ = new SdkSession();
             try
             {
-                arthurCtrl_ = (ArthurControl*)Module1.b((uint)sizeof(ArthurControl));
+                arthurCtrl_ = (ArthurControl*)NativeLayer.Allocate((uint)sizeof(ArthurControl));
                 arthurCtrl_->Session = session_.Handle;
                 arthurCtrl_->IsSlave = inIsSlave ? 1 : 0;
 
@@ -167,7 +167,7 @@ namespace Ixtevik.DigitalTV
             }
             if (arthurCtrl_ != null)
             {
-                Module1.b((void*)arthurCtrl_);
+                NativeLayer.Free((void*)arthurCtrl_);
                 arthurCtrl_ = null;
             }
         }
