@@ -88,7 +88,7 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
                 value_list.Dispose();
         }
         *(int*)((byte*)initParam + 2304) = (int)i;
-        *(int*)((byte*)initParam + 2308) = (int)DeviceInfoConverter.a(parameter.CheckoutProfile);
+        *(int*)((byte*)initParam + 2308) = (int)DeviceInfoConverter.ToNativeProfile(parameter.CheckoutProfile);
         return is_default_title;
     }
     /// <summary>

@@ -484,7 +484,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     {
       try
       {
-        this.c();
+        this.ReleaseResources();
       }
       finally
       {

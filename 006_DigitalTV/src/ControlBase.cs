@@ -41,7 +41,7 @@ internal abstract partial class ControlBase : NativeBase
     {
       try
       {
-        this.a();
+        this.Destroy();
       }
       finally
       {

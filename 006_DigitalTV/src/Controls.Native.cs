@@ -665,7 +665,7 @@ internal partial class ContentControl
 			{
 				foreach (SearchItem item in searchItems)
 				{
-					if (item == null || !SearchConditionValidator.IsConditionApplicable(SearchScope.c, item.Condition, item.Key))
+					if (item == null || !SearchConditionValidator.IsConditionApplicable(SearchScope.TitleList, item.Condition, item.Key))
 					{
 						throw new ArgumentException("Invalid search condition.", "searchItems");
 					}
@@ -1143,7 +1143,7 @@ partial class PageCacheTunerPlayer
     }
 
     // スキャンコマンドをネイティブへ送る
-    private void a( ScanCommand command )
+    private void SendScanCommand( ScanCommand command )
     {
         int result;
         if ( command == ScanCommand.Running )
@@ -1165,7 +1165,7 @@ partial class PageCacheTunerPlayer
         NativeLayer.Check( result, "Ixtevik::DigitalTV::TunerPlayer::ScanCommand", "IProgramScanControl", "deviceId" );
     }
 
-    private void b( )
+    private void ReleaseResources( )
     {
         _Deleted = null;
         if ( scanCompleteEvent != null )
@@ -1192,7 +1192,7 @@ partial class PageCacheTunerPlayer
             {
                 scanCompleteEvent = new AutoResetEvent( false );
             }
-            this.a( ScanCommand.Running );
+            this.SendScanCommand( ScanCommand.Running );
             isScanning = true;
         }
         catch ( Exception ex )
@@ -1278,12 +1278,12 @@ internal partial class PlaybackSession
         levelStopEvent = new AutoResetEvent(false);
         workerDoneEvent = new AutoResetEvent(false);
         levelPollInterval = (int)LevelCheckIntervalMs;
-        levelWorker = NativeConvert.StartWorker(ProcDoWoro);
+        levelWorker = NativeConvert.StartWorker(ProcDoWork);
         monitorWorker = NativeConvert.StartWorker(OnSuspendRequest_);
     }
 
     // 信号レベル取得
-    private unsafe SignalParameter h()
+    private unsafe SignalParameter ReadSignalParameter()
     {
         ushort level, quality;
         int session = NativeConvert.Session(Control_, cfb, "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl");
@@ -1295,7 +1295,7 @@ internal partial class PlaybackSession
     /// 信号レベル監視（1回分）。サスペンド中（savedState が -1）は測らない。suspendLock を持って
     /// 測るので、サスペンドの完了通知の後に測ることはない。
     /// </summary>
-    private void d()
+    private void CheckSignalLevel()
     {
         using (MonitorLock using_var_lock = new MonitorLock(suspendLock))
         {
@@ -1303,16 +1303,16 @@ internal partial class PlaybackSession
             {
                 return;
             }
-            SignalParameter signal = h();
+            SignalParameter signal = ReadSignalParameter();
             levelSampleCount++;
             levelSampleTotal += signal.Level;
             if (signal.Level < signalThreshold)
             {
-                levelCheckMode = LevelCheckMode.b;
+                levelCheckMode = LevelCheckMode.LevelLow;
             }
             else
             {
-                levelCheckMode = LevelCheckMode.a;
+                levelCheckMode = LevelCheckMode.Monitoring;
             }
         }
     }
@@ -1346,7 +1346,7 @@ internal partial class PlaybackSession
     }
 
     // 監視を止めて、信号レベル監視の終了を待つ
-    private void b()
+    private void StopWorkers()
     {
         if (levelWorker != null)
         {
@@ -1367,7 +1367,7 @@ internal partial class PlaybackSession
 
 internal partial class ContentPlayer
 {
-  private void c()
+  private void ReleaseResources()
   {
     Contents = null;
     IsLoaded = false;
@@ -1437,7 +1437,7 @@ internal partial class DiscWriter
 
 internal abstract partial class ControlBase
 {
-  private void a()
+  private void Destroy()
   {
     Release(true);
   }
@@ -1453,7 +1453,7 @@ internal sealed unsafe partial class NativeEventArgs {
     get { return p_param == null ? 0u : p_param->Code; }
   }
 
-  private void a() {
+  private void FreeHandle() {
     if (p_param != null) {
       NativeLayer.Free((void*)p_param);
       p_param = null;

@@ -20,7 +20,7 @@ internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
 
 #region 操作
   private void Destroy() {
-    this.a();
+    this.FreeHandle();
   }
 
   [HandleProcessCorruptedStateExceptions]
@@ -29,7 +29,7 @@ internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
       this.Destroy();
     }
     else {
-      this.a();
+      this.FreeHandle();
     }
   }
 #endregion

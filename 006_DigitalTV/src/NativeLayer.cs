@@ -164,12 +164,12 @@ internal static class DeviceInfoConverter
         return new DeviceInfo { DeviceName = handle.Name, DeviceType = handle.Type, Capability = handle.Capability, DriveLetter = handle.DriveLetter };
     }
 
-    public static uint a(CheckoutProfile profile)
+    public static uint ToNativeProfile(CheckoutProfile profile)
     {
         return profile == CheckoutProfile.SD ? 2u : 1u;
     }
 
-    public static uint a(SdCheckoutProfile profile)
+    public static uint ToNativeProfile(SdCheckoutProfile profile)
     {
         return profile == SdCheckoutProfile.RPL3 ? 3u : 1u;
     }

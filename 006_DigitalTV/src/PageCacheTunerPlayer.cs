@@ -61,7 +61,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
                 }
 
                 // スキャンの強制終了は停止コマンドでおこなう。
-                this.a( ScanCommand.Stopped );
+                this.SendScanCommand( ScanCommand.Stopped );
             }
             catch ( Exception ex )
             {
@@ -135,7 +135,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
         {
             try
             {
-                this.b();
+                this.ReleaseResources();
             }
             finally
             {

@@ -2,10 +2,10 @@
  * Holds channel state for a playback device and controls background signal-level checking.
  * SuspendSignalLevelCheck resets the sampling counters and then either marks the check suspended
  * or restores its saved state and threshold, signalling suspendEvent in both cases; with sync set
- * it also waits for suspendAckEvent. ProcDoWoro is the worker loop: it wakes every
+ * it also waits for suspendAckEvent. ProcDoWork is the worker loop: it wakes every
  * levelPollInterval milliseconds, or earlier when levelStopEvent is set, until cancellation, and
  * sets workerDoneEvent on exit. suspendLock guards writes to savedState and channelLock guards
- * writes to signalThreshold. Disposal calls b before the base disposal.
+ * writes to signalThreshold. Disposal calls StopWorkers before the base disposal.
  */
 using System;
 using Ixtevik.DigitalTV;
@@ -112,7 +112,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
                 throw new InvalidOperationException("Error occurred while internal method.");
             }
 
-            signalParameter = h();
+            signalParameter = ReadSignalParameter();
         }
         catch (Exception ex)
         {
@@ -134,7 +134,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         levelSampleCount = 0;
         levelSampleTotal = 0;
         levelCheckPaused = false;
-        levelCheckMode = LevelCheckMode.c;
+        levelCheckMode = LevelCheckMode.Initial;
         OutputControl chaninfo;
         bool chaninfo_is_onesg;
         uint tmp_state;
@@ -198,7 +198,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     /// to levelPollInterval milliseconds unless levelStopEvent is set. workerDoneEvent is set on
     /// every exit, including when an exception is logged and rethrown.
     /// </summary>
-    private void ProcDoWoro(object sender, DoWorkEventArgs e)
+    private void ProcDoWork(object sender, DoWorkEventArgs e)
     {
         BackgroundWorker worker;
 
@@ -215,7 +215,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
                         e.Cancel = true;
                         break;
                     }
-                    d();
+                    CheckSignalLevel();
                 }
             }
         }
@@ -251,8 +251,8 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     }
     #endregion
     /// <summary>
-    /// Both branches call b and then pass the same disposing flag to the base. The finally blocks
-    /// make the base disposal run even if b throws.
+    /// Both branches call StopWorkers and then pass the same disposing flag to the base. The finally blocks
+    /// make the base disposal run even if StopWorkers throws.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
     protected override void Dispose5(bool disposing)
@@ -261,7 +261,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         {
             try
             {
-                b();
+                StopWorkers();
             }
             finally
             {
@@ -272,7 +272,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         {
             try
             {
-                b();
+                StopWorkers();
             }
             finally
             {

@@ -88,7 +88,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
                 value_list.Dispose();
         }
         *(int*)((byte*)initParam + 656) = (int)i;
-        *(int*)((byte*)initParam + 660) = (int)DeviceInfoConverter.a(parameter.SdCheckoutProfile);
+        *(int*)((byte*)initParam + 660) = (int)DeviceInfoConverter.ToNativeProfile(parameter.SdCheckoutProfile);
         return is_default_subject;
     }
     /// <summary>

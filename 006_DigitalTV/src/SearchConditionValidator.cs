@@ -172,7 +172,7 @@ internal static class SearchConditionValidator {
       case SearchKey.ExtendedEventText:  // 拡張イベント内容（詳細）
         return true;
       default:
-        if (mode == SearchScope.c && key == SearchKey.Title) {  // タイトル一覧
+        if (mode == SearchScope.TitleList && key == SearchKey.Title) {  // タイトル一覧
           return true;
         }
         break;

@@ -226,18 +226,18 @@ namespace Ixtevik.DigitalTV
     }
 }
 
-// 検索対象（a: 番組, b: 予約, c: タイトル一覧）
+// 検索対象（番組, 予約, タイトル一覧）
 internal enum SearchScope : int
 {
-    a = 0,
-    b = 1,
-    c = 2,
+    Program = 0,
+    Reservation = 1,
+    TitleList = 2,
 }
 
-// 信号レベル監視の状態（a: 監視中, b: 低下検出, c: 初期）
+// 信号レベル監視の状態（監視中, 低下検出, 初期）
 internal enum LevelCheckMode : int
 {
-    a = 0,
-    b = 1,
-    c = 2,
+    Monitoring = 0,
+    LevelLow = 1,
+    Initial = 2,
 }
