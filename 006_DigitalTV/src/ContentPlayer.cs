@@ -76,7 +76,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     }
   }
 
-  public virtual bool IsDeleted => this.cfb;
+  public virtual bool IsDeleted => this.isDisposed;
 
   internal virtual uint ResumeOffset => this.ResumeOffsetValue;
 

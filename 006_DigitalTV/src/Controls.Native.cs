@@ -960,7 +960,7 @@ internal partial class DeviceControl
                     break;
                 }
                 PageCacheTunerPlayer player = new PageCacheTunerPlayer(SdkRoot_);
-                ((DeviceEntry)player)._Deleted = new DeviceHandle { NativeId = device.Id };
+                player.Device = new DeviceHandle { NativeId = device.Id };
                 player.UpdateDeviceInfo();
                 tunerList_.Add(device.Id, player);
                 mapItemIDToNativeID_[device.Id] = device.Id;
@@ -1035,7 +1035,7 @@ internal partial class DeviceControl
         {
             foreach (PageCacheTunerPlayer player in tunerList_.Values)
             {
-                PlaybackSession session = player._Deleted;
+                PlaybackSession session = player.CurrentSession;
                 if (session != null)
                 {
                     session.SuspendSignalLevelCheck(suspendOn, suspendOn);
@@ -1050,11 +1050,11 @@ internal partial class DeviceControl
         try
         {
             PageCacheTunerPlayer player = GetTunerPlayer_(deviceId);
-            if (player._Deleted == null)
+            if (player.CurrentSession == null)
             {
-                player._Deleted = player.CreateSession_();
+                player.CurrentSession = player.CreateSession_();
             }
-            return player._Deleted;
+            return player.CurrentSession;
         }
         catch (System.Exception ex)
         {
@@ -1114,7 +1114,7 @@ partial class PageCacheTunerPlayer
     {
         get
         {
-            return NativeConvert.Session( Control_, cfb, "Ixtevik::DigitalTV::TunerPlayer", "TunerPlayer" );
+            return NativeConvert.Session( Control_, isDisposed, "Ixtevik::DigitalTV::TunerPlayer", "TunerPlayer" );
         }
     }
 
@@ -1122,7 +1122,7 @@ partial class PageCacheTunerPlayer
     {
         get
         {
-            return ( (DeviceEntry)this )._Deleted.NativeId;
+            return Device.NativeId;
         }
     }
 
@@ -1135,7 +1135,7 @@ partial class PageCacheTunerPlayer
     {
         TunerDevice device;
         NativeLayer.Check( TunerLibrary.GetDevice( Session_, NativeId_, out device ), "Ixtevik::DigitalTV::TunerPlayer::UpdateDeviceInfo", "TunerPlayer", "deviceId" );
-        DeviceHandle handle = ( (DeviceEntry)this )._Deleted;
+        DeviceHandle handle = Device;
         handle.Name = device.Name;
         handle.Type = (DeviceType)device.Type;
         handle.Capability = (CaptureDeviceCapability)device.Capability;
@@ -1167,7 +1167,7 @@ partial class PageCacheTunerPlayer
 
     private void ReleaseResources( )
     {
-        _Deleted = null;
+        CurrentSession = null;
         if ( scanCompleteEvent != null )
         {
             scanCompleteEvent.Close();
@@ -1180,7 +1180,7 @@ partial class PageCacheTunerPlayer
         Logger.e( "ENTER Ixtevik::DigitalTV::TunerPlayer::StartProgramScan", "IProgramScanControl" );
         try
         {
-            if ( cfb )
+            if ( isDisposed )
             {
                 throw new InvalidOperationException( "Error occurred while internal method." );
             }
@@ -1286,7 +1286,7 @@ internal partial class PlaybackSession
     private unsafe SignalParameter ReadSignalParameter()
     {
         ushort level, quality;
-        int session = NativeConvert.Session(Control_, cfb, "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl");
+        int session = NativeConvert.Session(Control_, isDisposed, "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl");
         NativeLayer.Check(TunerLibrary.GetSignal(session, deviceId_, out level, out quality), "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl", "deviceId");
         return new SignalParameter { Level = level, Quality = quality };
     }

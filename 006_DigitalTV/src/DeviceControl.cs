@@ -128,7 +128,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
 
                         //プレイヤーにデバイス情報取得要求を発行する
                         tuner.Value.UpdateDeviceInfo();
-                        result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(((DeviceEntry)tuner.Value)._Deleted));
+                        result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(tuner.Value.Device));
                     }
                 }
 
@@ -144,7 +144,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
                         int virDeviceListCnt = virtualDeviceList_.Count;
                         Logger.PutLog("LOG Ixtevik::DigitalTV::DeviceControl::GetDeviceList" + " " +
                              "virtualDeviceList_ number is: " + virDeviceListCnt.ToString(), "IDeviceControl");
-                        result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(((DeviceEntry)tuner.Value)._Deleted));
+                        result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(tuner.Value.Device));
                     }
                 }
 
@@ -158,7 +158,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
                     int contentCnt = contentList_.Count;
                     Logger.PutLog("LOG Ixtevik::DigitalTV::DeviceControl::GetDeviceList" + " " +
                          "contentList_ number is: " + contentCnt.ToString(), "IDeviceControl");
-                    result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(((DeviceEntry)tuner.Value)._Deleted));
+                    result.Add(tuner.Key, DeviceInfoConverter.CopyDeviceItem_(tuner.Value.Device));
                 }
             }
             catch (OutOfMemoryException oe)

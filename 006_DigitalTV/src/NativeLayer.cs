@@ -179,7 +179,7 @@ internal static class DeviceInfoConverter
 internal abstract unsafe class DeviceEntry : IDisposable
 {
     private ArthurControl* control_;
-    protected bool cfb;
+    protected bool isDisposed;
 
     protected DeviceEntry(ArthurControl* control)
     {
@@ -192,13 +192,13 @@ internal abstract unsafe class DeviceEntry : IDisposable
 
     protected ArthurControl* Control_ { get { return control_; } }
 
-    internal DeviceHandle _Deleted { get; set; }
+    internal DeviceHandle Device { get; set; }
 
-    public bool IsDisposed { get { return cfb; } }
+    public bool IsDisposed { get { return isDisposed; } }
 
     protected virtual void Dispose5(bool disposing)
     {
-        cfb = true;
+        isDisposed = true;
         control_ = null;
     }
 

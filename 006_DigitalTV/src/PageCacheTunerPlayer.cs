@@ -48,7 +48,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
             try
             {
                 /// dispose済なら何もしない。
-                if ( this.cfb )
+                if ( this.isDisposed )
                 {
                     Logger.e( "LOG Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan Already disposed.", "IProgramScanControl" );
                     throw new InvalidOperationException( "Error occurred while internal method." );
@@ -109,7 +109,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
 
     #region class properties
 
-    internal PlaybackSession _Deleted
+    internal PlaybackSession CurrentSession
     {
         get
         {

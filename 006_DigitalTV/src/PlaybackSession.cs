@@ -96,7 +96,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     }
 
     /// <summary>
-    /// Logs entry and exit around the call. When cfb is set, the method logs and throws
+    /// Logs entry and exit around the call. When isDisposed is set, the method logs and throws
     /// InvalidOperationException, and any exception, including that one, is logged again and
     /// rethrown.
     /// </summary>
@@ -106,7 +106,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         Ixtevik.DigitalTV.SignalParameter signalParameter;
         try
         {
-            if (cfb)
+            if (isDisposed)
             {
                 Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter" + " " + "Already disposed.", "IChannelControl/ISignalLevelControl");
                 throw new InvalidOperationException("Error occurred while internal method.");
