@@ -68,7 +68,7 @@ internal abstract class BaseControl : IDisposable
     #region finalyzers
 
     [HandleProcessCorruptedStateExceptions]
-    protected virtual void Dispose2([MarshalAs(UnmanagedType.U1)]bool isDisposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
     {
         if (isDisposing)
         {
@@ -81,7 +81,7 @@ internal abstract class BaseControl : IDisposable
 
     public void Dispose()
     {
-        Dispose2(true);
+        Dispose(true);
         GC.SuppressFinalize(this);	// デストラクタ不要の宣言
     }
 

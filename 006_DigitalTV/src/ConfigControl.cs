@@ -40,7 +40,7 @@ internal sealed partial class ConfigControl : BaseControl, IConfig
     /// </summary>
 
     [HandleProcessCorruptedStateExceptions]
-    protected sealed override void Dispose2([MarshalAs(UnmanagedType.U1)]bool isDisposing)
+    protected sealed override void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
     {
         if (isDisposing)
         {
@@ -51,11 +51,11 @@ internal sealed partial class ConfigControl : BaseControl, IConfig
             }
             finally
             {
-                base.Dispose2(true);//true:明示的自動的解放
+                base.Dispose(true);//true:明示的自動的解放
             }
         }
 
-        base.Dispose2(false);
+        base.Dispose(false);
         return;
     }
 

@@ -103,7 +103,7 @@ internal partial class ContentControl
 	}
 
 	[HandleProcessCorruptedStateExceptions()]
-	protected override void Dispose2(
+	protected override void Dispose(
 		[MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 	{
 		// deleteを弾くリソースの解放を行う
@@ -115,13 +115,13 @@ internal partial class ContentControl
 			}
 			finally
 			{
-				base.Dispose2(true);
+				base.Dispose(true);
 			}
 		}
 		else
 		{
 			// deleteを食らうリソースの解放を行う
-			base.Dispose2(false);
+			base.Dispose(false);
 		}
 	}
 }

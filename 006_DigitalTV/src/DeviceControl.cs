@@ -332,7 +332,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
     #region finalyzers
 
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose2([MarshalAs(UnmanagedType.U1)]bool isDisposing)
+    protected override void Dispose([MarshalAs(UnmanagedType.U1)]bool isDisposing)
     {
         if (isDisposing)
         {
@@ -343,11 +343,11 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
             }
             finally
             {
-                base.Dispose2(true);//true:明示的自動的解放
+                base.Dispose(true);//true:明示的自動的解放
             }
         }
 
-        base.Dispose2(false);
+        base.Dispose(false);
         return;
     }
     #endregion

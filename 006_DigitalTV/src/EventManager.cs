@@ -55,10 +55,8 @@ internal class EventManager : IDisposable {
     var p_raw_ptr = this.p_this;
 
     if (p_raw_ptr != null) {
-      var p_this = p_raw_ptr;
-
-      NativeLayer.DestroyEventBuffer(p_this);
-      NativeLayer.Free((void*)p_this);
+      NativeLayer.DestroyEventBuffer(p_raw_ptr);
+      NativeLayer.Free((void*)p_raw_ptr);
 
       this.p_this = null;
     }
@@ -111,23 +109,22 @@ internal class EventManager : IDisposable {
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  public virtual Boolean InvokeHandler(DtvEvent p_event, params Object[] g_1) {
+  public virtual Boolean InvokeHandler(DtvEvent eventId, params Object[] args) {
     const String Delimiter = ", ";
-    var flag = false;
+    var invoked = false;
 
     if (this.p_event == null) {
       Logger.e("LOG " + "Ixtevik::DigitalTV::EventManager::InvokeHandler" + " " + "invalid status", "EventManager");
-      return flag;
+      return invoked;
     }
     try {
-      var aEventArgs = new DtvEventArgs(p_event, Array.AsReadOnly(g_1));
-      var EventDef = String.Format(NumberFormatInfo.InvariantInfo, "{0}({1})", (Int32)p_event, p_event);
-      var arguments = g_1;
-      for (var i = 0; i < arguments.Length; i++) {
-        var obj2 = arguments[i];
+      var aEventArgs = new DtvEventArgs(eventId, Array.AsReadOnly(args));
+      var EventDef = String.Format(NumberFormatInfo.InvariantInfo, "{0}({1})", (Int32)eventId, eventId);
+      for (var i = 0; i < args.Length; i++) {
+        var argument = args[i];
         String str;
-        if (obj2 != null) {
-          str = obj2.ToString();
+        if (argument != null) {
+          str = argument.ToString();
         }
         else {
           str = "(null)";
@@ -137,13 +134,13 @@ internal class EventManager : IDisposable {
       Logger.e("BEGIN " + EventDef, "DtvEvent");
       this.p_event.BeginInvoke(this, aEventArgs, null, null);
       Logger.e("AFTER " + EventDef, "DtvEvent");
-      flag = true;
+      invoked = true;
     }
     catch (OutOfMemoryException exception) {
       Logger.e("EXCEPTION with message '" + exception.ToString() + "'", "EventManager");
     }
 
-    return flag;
+    return invoked;
   }
 
   public Boolean IsDeleting {
@@ -154,7 +151,7 @@ internal class EventManager : IDisposable {
   }
 
   [HandleProcessCorruptedStateExceptions]
-  protected virtual void Dispose4([MarshalAs(UnmanagedType.U1)]Boolean disposing) {
+  protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]Boolean disposing) {
     if (disposing) {
       this.Destroy();
     }
@@ -167,7 +164,7 @@ internal class EventManager : IDisposable {
 #region IDisposableメンバ
 
   public void Dispose() {
-    this.Dispose4(true);
+    this.Dispose(true);
     GC.SuppressFinalize(this);
   }
 

@@ -120,14 +120,14 @@ internal class MonitorLock : IDisposable
     /// <summary>
     /// Only the disposing path releases the lock; a false argument does nothing.
     /// </summary>
-    protected virtual void Dispose7(bool disposing)
+    protected virtual void Dispose(bool disposing)
     {
         if (disposing)
             Release();
     }
     public void Dispose()
     {
-        Dispose7(true);
+        Dispose(true);
         GC.SuppressFinalize(this);
     }
     public MonitorLock(NativeBase instance)

@@ -6,15 +6,15 @@ using Ixtevik.DigitalTV;
 
 internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
 #region フィールド
-  private UInt32 g_1;            // 引数（１つ目）
+  private UInt32 parameter;            // 引数（１つ目）
   private UInt32 p_event_state;
   private unsafe NativeEventHandle* p_param;
   private UInt32 do_next;
 #endregion
 
 #region コンストラクタ
-  public NativeEventArgs(UInt32 p_search_num) {
-    this.g_1 = p_search_num;
+  public NativeEventArgs(UInt32 parameter) {
+    this.parameter = parameter;
   }
 #endregion
 
@@ -24,7 +24,7 @@ internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
   }
 
   [HandleProcessCorruptedStateExceptions]
-  protected void Dispose3([MarshalAs(UnmanagedType.U1)]Boolean disposing) {
+  protected void Dispose([MarshalAs(UnmanagedType.U1)]Boolean disposing) {
     if (disposing) {
       this.Destroy();
     }
@@ -36,8 +36,8 @@ internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
 
 #region プロパティ
   public UInt32 Parameter {
-    set { this.g_1 = value; }
-    get { return this.g_1; }
+    set { this.parameter = value; }
+    get { return this.parameter; }
   }
 
   public unsafe NativeEventHandle* Handle {
@@ -48,7 +48,7 @@ internal sealed partial class NativeEventArgs : EventArgs, IDisposable {
 #region IDisposableメンバ
 
   public void Dispose() {
-    this.Dispose3(true);
+    this.Dispose(true);
     GC.SuppressFinalize(this);
   }
 

@@ -27,7 +27,7 @@ internal sealed partial class ReservationControl
 	}
 
 	[HandleProcessCorruptedStateExceptions()]
-	protected override sealed void Dispose2(
+	protected override sealed void Dispose(
 		[MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
 	{
 		// deleteを弾くリソースの解放を行う
@@ -39,13 +39,13 @@ internal sealed partial class ReservationControl
 			}
 			finally
 			{
-				base.Dispose2(true);
+				base.Dispose(true);
 			}
 		}
 		else
 		{
 			// deleteを食らうリソースの解放を行う
-			base.Dispose2(false);
+			base.Dispose(false);
 		}
 	}
 }
