@@ -61,7 +61,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
       }
       catch (OutOfMemoryException ex)
       {
-        Logger.e("EXCEPTION with message '" + ex + "'", "ContentPlayer");
+        Logger.Write("EXCEPTION with message '" + ex + "'", "ContentPlayer");
         throw new InvalidOperationException("Out of memory occurred while gcnew.");
       }
       this.Intervals = null;
@@ -221,13 +221,13 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     index = 0u;
     if (intervalList == null)
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchInterval" + " " + "intervalList is nullptr.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchInterval" + " " + "intervalList is nullptr.", "ContentPlayer");
       return false;
     }
     if (position > intervalList.EndPosition)
     {
       position = intervalList.EndPosition;
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchInterval" + " " + string.Format("overwrite position ← {0}.", intervalList.EndPosition), "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchInterval" + " " + string.Format("overwrite position ← {0}.", intervalList.EndPosition), "ContentPlayer");
     }
     if (position == 0)
     {
@@ -264,18 +264,18 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     resultIndex = 0u;
     if (intervalList == null)
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "intervalList is nullptr.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "intervalList is nullptr.", "ContentPlayer");
       return false;
     }
     if (position > intervalList.EndPosition)
     {
       position = intervalList.EndPosition;
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + string.Format("overwrite position ← {0}.", intervalList.EndPosition), "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + string.Format("overwrite position ← {0}.", intervalList.EndPosition), "ContentPlayer");
     }
     uint index = 0u;
     if (!this.SearchInterval(intervalList, position, out index))
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "SearchInterval returned false.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "SearchInterval returned false.", "ContentPlayer");
       return false;
     }
     if (intervalList[(int)index].Enabled)
@@ -284,7 +284,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
       resultIndex = index;
       if (!this.IncludeEnableIntervals(intervalList, position, playItem))
       {
-        Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
+        Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
         return false;
       }
       return true;
@@ -300,7 +300,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
           {
             if (!this.IncludeEnableIntervals(intervalList, intervalList[(int)next].StartPosition, playItem))
             {
-              Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
+              Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
               return false;
             }
             resultIndex = next;
@@ -311,7 +311,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
         }
         while (next < intervalList.Count);
       }
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "Not found enable interval.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "Not found enable interval.", "ContentPlayer");
       return false;
     }
     int previous = (int)index;
@@ -324,7 +324,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
         {
           if (!this.IncludeEnableIntervals(intervalList, intervalList[previous].StartPosition, playItem))
           {
-            Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
+            Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "IncludeEnableIntervals returned false.", "ContentPlayer");
             return false;
           }
           resultIndex = (uint)previous;
@@ -335,7 +335,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
       }
       while (previous >= 0);
     }
-    Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "Not found enable interval.", "ContentPlayer");
+    Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::SearchSeekInterval" + " " + "Not found enable interval.", "ContentPlayer");
     return false;
   }
 
@@ -345,12 +345,12 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     playItem.OutTime = 0u;
     if (intervalList == null)
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "intervalList is nullptr.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "intervalList is nullptr.", "ContentPlayer");
       return false;
     }
     if (intervalList.Count == 0)
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "intervalList count is zero.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "intervalList count is zero.", "ContentPlayer");
       return false;
     }
     uint enabledIndex = 0u;
@@ -360,7 +360,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
     }
     if (enabledIndex >= intervalList.Count)
     {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "Not found enable interval.", "ContentPlayer");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "Not found enable interval.", "ContentPlayer");
       return false;
     }
     uint current = 0u;
@@ -387,7 +387,7 @@ internal partial class ContentPlayer : NativeBase, ICasControl, IContentPlayCont
       }
       current++;
     }
-    Logger.e("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "Not found include interval.", "ContentPlayer");
+    Logger.Write("LOG " + "Ixtevik::DigitalTV::ContentPlayer::IncludeEnableIntervals" + " " + "Not found include interval.", "ContentPlayer");
     return false;
   }
 

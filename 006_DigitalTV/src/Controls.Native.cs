@@ -1177,7 +1177,7 @@ partial class PageCacheTunerPlayer
 
     public virtual void StartProgramScan( )
     {
-        Logger.e( "ENTER Ixtevik::DigitalTV::TunerPlayer::StartProgramScan", "IProgramScanControl" );
+        Logger.Write( "ENTER Ixtevik::DigitalTV::TunerPlayer::StartProgramScan", "IProgramScanControl" );
         try
         {
             if ( isDisposed )
@@ -1197,19 +1197,19 @@ partial class PageCacheTunerPlayer
         }
         catch ( Exception ex )
         {
-            Logger.e( "EXCEPTION with message '" + ex.ToString() + "'", "IProgramScanControl" );
+            Logger.Write( "EXCEPTION with message '" + ex.ToString() + "'", "IProgramScanControl" );
             throw;
         }
         finally
         {
-            Logger.e( "LEAVE Ixtevik::DigitalTV::TunerPlayer::StartProgramScan", "IProgramScanControl" );
+            Logger.Write( "LEAVE Ixtevik::DigitalTV::TunerPlayer::StartProgramScan", "IProgramScanControl" );
         }
     }
 
     // CAS 情報（CAS ID、グループ ID、オリジナルの RMP 管理者 ID）をデバイスから読む
     public CasInfo GetCasInfo( )
     {
-        Logger.e( "ENTER Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl" );
+        Logger.Write( "ENTER Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl" );
         try
         {
             TunerDevice device;
@@ -1232,30 +1232,30 @@ partial class PageCacheTunerPlayer
         }
         catch ( Exception ex )
         {
-            Logger.e( "EXCEPTION with message '" + ex.ToString() + "'", "ICasControl" );
+            Logger.Write( "EXCEPTION with message '" + ex.ToString() + "'", "ICasControl" );
             throw;
         }
         finally
         {
-            Logger.e( "LEAVE Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl" );
+            Logger.Write( "LEAVE Ixtevik::DigitalTV::TunerPlayer::GetCasInfo", "ICasControl" );
         }
     }
 
     public virtual DriveStatus SelectDrive( MediumFormatType formatType, uint driveNumber, bool force )
     {
-        Logger.e( "ENTER Ixtevik::DigitalTV::TunerPlayer::SelectDrive", "IWritingControl" );
+        Logger.Write( "ENTER Ixtevik::DigitalTV::TunerPlayer::SelectDrive", "IWritingControl" );
         try
         {
             throw new InvalidOperationException( "Not supported" );
         }
         catch ( Exception ex )
         {
-            Logger.e( "EXCEPTION with message '" + ex.ToString() + "'", "IWritingControl" );
+            Logger.Write( "EXCEPTION with message '" + ex.ToString() + "'", "IWritingControl" );
             throw;
         }
         finally
         {
-            Logger.e( "LEAVE Ixtevik::DigitalTV::TunerPlayer::SelectDrive", "IWritingControl" );
+            Logger.Write( "LEAVE Ixtevik::DigitalTV::TunerPlayer::SelectDrive", "IWritingControl" );
         }
     }
 }
@@ -1375,19 +1375,19 @@ internal partial class ContentPlayer
 
   public CasInfo GetCasInfo()
   {
-    Logger.e("ENTER Ixtevik::DigitalTV::ContentPlayer::GetCasInfo", "ICasControl");
+    Logger.Write("ENTER Ixtevik::DigitalTV::ContentPlayer::GetCasInfo", "ICasControl");
     try
     {
       throw new InvalidOperationException("Not supported");
     }
     catch (Exception ex)
     {
-      Logger.e("EXCEPTION with message '" + ex.ToString() + "'", "ICasControl");
+      Logger.Write("EXCEPTION with message '" + ex.ToString() + "'", "ICasControl");
       throw;
     }
     finally
     {
-      Logger.e("LEAVE Ixtevik::DigitalTV::ContentPlayer::GetCasInfo", "ICasControl");
+      Logger.Write("LEAVE Ixtevik::DigitalTV::ContentPlayer::GetCasInfo", "ICasControl");
     }
   }
 }
@@ -1401,7 +1401,7 @@ internal partial class DiscWriter
 
   public virtual DriveStatus SelectDrive(MediumFormatType formatType, uint driveNumber, bool force)
   {
-    Logger.e("ENTER Ixtevik::DigitalTV::DiscWriter::SelectDrive", "IWritingControl");
+    Logger.Write("ENTER Ixtevik::DigitalTV::DiscWriter::SelectDrive", "IWritingControl");
     try
     {
       if (IsDisposed)
@@ -1425,12 +1425,12 @@ internal partial class DiscWriter
     }
     catch (Exception ex)
     {
-      Logger.e("EXCEPTION with message '" + ex.ToString() + "'", "IWritingControl");
+      Logger.Write("EXCEPTION with message '" + ex.ToString() + "'", "IWritingControl");
       throw;
     }
     finally
     {
-      Logger.e("LEAVE Ixtevik::DigitalTV::DiscWriter::SelectDrive", "IWritingControl");
+      Logger.Write("LEAVE Ixtevik::DigitalTV::DiscWriter::SelectDrive", "IWritingControl");
     }
   }
 }

@@ -39,16 +39,16 @@ internal class EventManager : IDisposable {
       this.p_deleting = false;
     }
     catch (OutOfMemoryException exception) {
-      Logger.e("EXCEPTION with message '" + exception.ToString() + "'", "EventManager");
+      Logger.Write("EXCEPTION with message '" + exception.ToString() + "'", "EventManager");
     }
   }
 #endregion
 
 #region 操作
   private void Destroy() {
-    Logger.e("ENTER " + "Ixtevik::DigitalTV::EventManager::~EventManager", "EventManager");
+    Logger.Write("ENTER " + "Ixtevik::DigitalTV::EventManager::~EventManager", "EventManager");
     this.ReleaseBuffer();
-    Logger.e("LEAVE " + "Ixtevik::DigitalTV::EventManager::~EventManager", "EventManager");
+    Logger.Write("LEAVE " + "Ixtevik::DigitalTV::EventManager::~EventManager", "EventManager");
   }
 
   private unsafe void ReleaseBuffer() {
@@ -114,7 +114,7 @@ internal class EventManager : IDisposable {
     var invoked = false;
 
     if (this.p_event == null) {
-      Logger.e("LOG " + "Ixtevik::DigitalTV::EventManager::InvokeHandler" + " " + "invalid status", "EventManager");
+      Logger.Write("LOG " + "Ixtevik::DigitalTV::EventManager::InvokeHandler" + " " + "invalid status", "EventManager");
       return invoked;
     }
     try {
@@ -131,13 +131,13 @@ internal class EventManager : IDisposable {
         }
         EventDef += Delimiter + str;
       }
-      Logger.e("BEGIN " + EventDef, "DtvEvent");
+      Logger.Write("BEGIN " + EventDef, "DtvEvent");
       this.p_event.BeginInvoke(this, aEventArgs, null, null);
-      Logger.e("AFTER " + EventDef, "DtvEvent");
+      Logger.Write("AFTER " + EventDef, "DtvEvent");
       invoked = true;
     }
     catch (OutOfMemoryException exception) {
-      Logger.e("EXCEPTION with message '" + exception.ToString() + "'", "EventManager");
+      Logger.Write("EXCEPTION with message '" + exception.ToString() + "'", "EventManager");
     }
 
     return invoked;

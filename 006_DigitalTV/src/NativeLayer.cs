@@ -134,7 +134,7 @@ internal static unsafe class NativeLayer
         {
             return;
         }
-        Logger.e("LOG " + method + " native error " + result, category);
+        Logger.Write("LOG " + method + " native error " + result, category);
         if (result == TunerLibrary.NotFound && paramName != null)
         {
             throw new ArgumentOutOfRangeException(paramName);
@@ -281,11 +281,6 @@ namespace Ixtevik.DigitalTV
         }
 
         public static void Write(string message, string category)
-        {
-            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
-        }
-
-        public static void e(string message, string category)
         {
             Ixtevik.DtvTrace.TraceOutput.Write(message, category);
         }

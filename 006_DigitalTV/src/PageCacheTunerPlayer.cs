@@ -42,7 +42,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
     /// </summary>
     public virtual void AbortProgramScan( )
     {
-        Logger.e( "ENTER Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan", "IProgramScanControl" );
+        Logger.Write( "ENTER Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan", "IProgramScanControl" );
         try
         {
             try
@@ -50,7 +50,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
                 /// dispose済なら何もしない。
                 if ( this.isDisposed )
                 {
-                    Logger.e( "LOG Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan Already disposed.", "IProgramScanControl" );
+                    Logger.Write( "LOG Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan Already disposed.", "IProgramScanControl" );
                     throw new InvalidOperationException( "Error occurred while internal method." );
                 }
 
@@ -68,16 +68,16 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
                 RuntimeWrappedException wrapped = ex as RuntimeWrappedException;
                 if ( wrapped != null )
                 {
-                    Logger.e( "non-CLR EXCEPTION with message '" + wrapped.WrappedException.ToString() + "'", "IProgramScanControl" );
+                    Logger.Write( "non-CLR EXCEPTION with message '" + wrapped.WrappedException.ToString() + "'", "IProgramScanControl" );
                     throw new InvalidOperationException( "Exception occurred while internal method." );
                 }
-                Logger.e( "EXCEPTION with message '" + ex.ToString() + "'", "IProgramScanControl" );
+                Logger.Write( "EXCEPTION with message '" + ex.ToString() + "'", "IProgramScanControl" );
                 throw;
             }
         }
         finally
         {
-            Logger.e( "LEAVE Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan", "IProgramScanControl" );
+            Logger.Write( "LEAVE Ixtevik::DigitalTV::TunerPlayer::AbortProgramScan", "IProgramScanControl" );
         }
     }
 
@@ -102,7 +102,7 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
         isScanning = false;
         if ( scanCompleteEvent != null )
         {
-            Logger.e( "LOG Ixtevik::DigitalTV::TunerPlayer::ProgramScanComplete scanComplete is Set.", "TunerPlayer" );
+            Logger.Write( "LOG Ixtevik::DigitalTV::TunerPlayer::ProgramScanComplete scanComplete is Set.", "TunerPlayer" );
             scanCompleteEvent.Set();
         }
     }

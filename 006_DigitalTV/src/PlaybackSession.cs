@@ -102,13 +102,13 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     /// </summary>
     public virtual Ixtevik.DigitalTV.SignalParameter GetSignalParameter()
     {
-        Logger.e("ENTER " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl/ISignalLevelControl");
+        Logger.Write("ENTER " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl/ISignalLevelControl");
         Ixtevik.DigitalTV.SignalParameter signalParameter;
         try
         {
             if (isDisposed)
             {
-                Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter" + " " + "Already disposed.", "IChannelControl/ISignalLevelControl");
+                Logger.Write("LOG " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter" + " " + "Already disposed.", "IChannelControl/ISignalLevelControl");
                 throw new InvalidOperationException("Error occurred while internal method.");
             }
 
@@ -116,12 +116,12 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         }
         catch (Exception ex)
         {
-            Logger.e("EXCEPTION with message '" + ex.ToString() + "'", "IChannelControl/ISignalLevelControl");
+            Logger.Write("EXCEPTION with message '" + ex.ToString() + "'", "IChannelControl/ISignalLevelControl");
             throw;
         }
         finally
         {
-            Logger.e("LEAVE " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl/ISignalLevelControl");
+            Logger.Write("LEAVE " + "Ixtevik::DigitalTV::ChannelControl::GetSignalParameter", "IChannelControl/ISignalLevelControl");
         }
         return signalParameter;
     }
@@ -141,7 +141,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
 
         if (suspendOn)
         {
-            Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "Suspend...", "ChannelControl");
+            Logger.Write("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "Suspend...", "ChannelControl");
             using (MonitorLock using_var_lock = new MonitorLock(suspendLock))
             {
                 savedState = -1;
@@ -152,11 +152,11 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             // reset.
             if (sync)
             {
-                Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "wait for suspend", "ChannelControl");
+                Logger.Write("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "wait for suspend", "ChannelControl");
                 suspendAckEvent.WaitOne(Timeout.Infinite);
             }
 
-            Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "Suspend...done", "ChannelControl");
+            Logger.Write("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "Suspend...done", "ChannelControl");
         }
         else
         {
@@ -186,7 +186,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             }
             catch (Exception)
             {
-                Logger.e("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "GetChannelInfo failed", "ChannelControl");
+                Logger.Write("LOG " + "Ixtevik::DigitalTV::ChannelControl::SuspendSignalLevelCheck" + " " + "GetChannelInfo failed", "ChannelControl");
             }
             suspendEvent.Set();
         }
@@ -221,7 +221,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         }
         catch (Exception ex)
         {
-            Logger.e("EXCEPTION with message '" + ex.ToString() + "'", "ChannelControl");
+            Logger.Write("EXCEPTION with message '" + ex.ToString() + "'", "ChannelControl");
             throw;
         }
         finally

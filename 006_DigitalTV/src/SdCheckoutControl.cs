@@ -24,7 +24,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
         // base before the exception leaves the constructor.
         try
         {
-            Logger.e("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::SdCheckoutControl" + " " + "Constructor.", "SdCheckoutControl");
+            Logger.Write("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::SdCheckoutControl" + " " + "Constructor.", "SdCheckoutControl");
             init_ok = true;
         }
         finally
@@ -61,7 +61,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
             {
                 if (retval != 80)
                 {
-                    Logger.e("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::SetCheckoutParameter" + " " + string.Format("[ERROR] err:{0}.", retval), "SdCheckoutControl");
+                    Logger.Write("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::SetCheckoutParameter" + " " + string.Format("[ERROR] err:{0}.", retval), "SdCheckoutControl");
                     throw new InvalidOperationException("Error occurred while internal method.");
                 }
             }
@@ -131,7 +131,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
                     return Ixtevik.DigitalTV.DtvEvent.ContentVerificationError;
                 }
         }
-        Logger.e("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::ToDtvEvent" + " " + string.Format("[ERROR] Undefined event:{0}.", eventId), "SdCheckoutControl");
+        Logger.Write("LOG " + "Ixtevik::DigitalTV::SdCheckoutControl::ToDtvEvent" + " " + string.Format("[ERROR] Undefined event:{0}.", eventId), "SdCheckoutControl");
         throw new InvalidOperationException("Error occurred while internal method.");
     }
 }
