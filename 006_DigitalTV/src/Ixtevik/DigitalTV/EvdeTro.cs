@@ -1,6 +1,0 @@
-using Ixtevik.DigitalTV;
-using Ixtevik.DigitalTV.Type;
-
-namespace Ixtevik.DigitalTV
-{
-}
