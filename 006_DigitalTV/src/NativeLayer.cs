@@ -1,7 +1,7 @@
 /*
  * The native layer under the managed controls: the control block they hold by pointer
  * (ArthurControl), the native event buffer and its entry points (NativeLayer), the base classes of
- * the native-backed device entries, the session and the trace log. The tuner driver library
+ * the native-backed device entries and the session. The tuner driver library
  * below it is DigitalTvTuner.TunerLibrary (stubs/DigitalTvTuner).
  */
 using System;
@@ -246,54 +246,5 @@ internal sealed class SdkSession : IDisposable
             TunerLibrary.CloseSession(Handle);
         }
         Handle = 0;
-    }
-}
-
-namespace Ixtevik.DtvTrace
-{
-    // トレース出力先（DTV_TRACE=1 で標準エラーへ）
-    internal static class TraceOutput
-    {
-        public static readonly bool Enabled = Environment.GetEnvironmentVariable("DTV_TRACE") == "1";
-
-        public static void Write(string message, string category)
-        {
-            if (Enabled)
-            {
-                Console.Error.WriteLine("[" + category + "] " + message);
-            }
-            DebugLog.WriteTrace(message, category, 0);
-        }
-    }
-}
-
-namespace Ixtevik.DigitalTV
-{
-    internal static class Logger
-    {
-        public static void Initialize()
-        {
-        }
-
-        public static void PutLog(string message, string category)
-        {
-            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
-        }
-
-        public static void Write(string message, string category)
-        {
-            Ixtevik.DtvTrace.TraceOutput.Write(message, category);
-        }
-    }
-}
-
-namespace Ixtevik.IntervalList
-{
-    // 再生区間（開始位置、有効、チャプター）
-    public sealed class IntervalItem
-    {
-        public uint StartPosition { get; set; }
-        public bool Enabled { get; set; }
-        public bool Chapter { get; set; }
     }
 }
