@@ -17,7 +17,7 @@ unsafe internal class CheckoutControl : ControlBase, Ixtevik.DigitalTV.ICheckout
         : base(instance)
     {
     }
-    internal override void Release([MarshalAs(UnmanagedType.U1)] bool flag)
+    internal override void Release([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
     }
     /// <summary>

@@ -32,7 +32,7 @@ internal abstract partial class ControlBase : NativeBase
   {
   }
 
-  internal abstract void Release([MarshalAs(UnmanagedType.U1)] bool flag);
+  internal abstract void Release([MarshalAs(UnmanagedType.U1)] bool disposing);
 
   [HandleProcessCorruptedStateExceptions]
   protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

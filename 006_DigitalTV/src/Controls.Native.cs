@@ -1,7 +1,7 @@
 /*
  * The native-call halves of the controls: argument checks, the call into the tuner library
  * (DigitalTvTuner.TunerLibrary) with the session held in ArthurControl, and the conversion of its
- * records to the public types. Each half keeps the indentation and logging of its original half.
+ * records to the public types.
  */
 using System;
 using System.Collections;
@@ -1394,7 +1394,7 @@ internal partial class ContentPlayer
 
 internal partial class DiscWriter
 {
-  internal override void Release(bool flag)
+  internal override void Release(bool disposing)
   {
     selectedDrive = 0;
   }

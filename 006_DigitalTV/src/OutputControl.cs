@@ -125,8 +125,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetSourceAudioInfo" + " " + "invalid status", "IOutputControl");
 					throw new InvalidOperationException("Invalid status.");
 				}
-				AudioChannel audioChannel2 = SourceAudioChannel;
-				if (audioChannel2 == AudioChannel.Unknown)
+				if (SourceAudioChannel == AudioChannel.Unknown)
 				{
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetSourceAudioInfo" + " " + "invalid geometry", "IOutputControl");
 					throw new InvalidOperationException("Invalid status.");
@@ -136,7 +135,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetSourceAudioInfo" + " " + "no audio", "IOutputControl");
 					throw new InvalidOperationException("Invalid status.");
 				}
-				channel = audioChannel2;
+				channel = SourceAudioChannel;
 			}
 			catch (Exception ex)
 			{
@@ -447,10 +446,10 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 						BitmapParameter bitmapParameter = EmbeddedBitmaps[index];
 						if (bitmapParameter != null && bitmapParameter.EmbeddedBitmap != null)
 						{
-							Bitmap embeddedBitmap2 = bitmapParameter.EmbeddedBitmap;
-							if (embeddedBitmap2 != null)
+							Bitmap embeddedBitmap = bitmapParameter.EmbeddedBitmap;
+							if (embeddedBitmap != null)
 							{
-								embeddedBitmap2.Dispose();
+								embeddedBitmap.Dispose();
 							}
 						}
 						if (!EmbeddedBitmaps.Remove(index))
@@ -498,12 +497,11 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetSubtitle" + " " + "Disable Preview Mode.", "IOutputControl");
 					throw new InvalidOperationException("Not supported by restriction mode.");
 				}
-				CaptionParameter captionParameter2 = SubtitleParameter;
-				if (captionParameter2 == null)
+				if (SubtitleParameter == null)
 				{
 					throw new InvalidOperationException("Invalid status.");
 				}
-				captionParameter = new CaptionParameter(captionParameter2);
+				captionParameter = new CaptionParameter(SubtitleParameter);
 			}
 			catch (Exception ex)
 			{
@@ -536,12 +534,11 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetTextSuper" + " " + "Disable Preview Mode.", "IOutputControl");
 					throw new InvalidOperationException("Not supported by restriction mode.");
 				}
-				CaptionParameter captionParameter2 = TextSuperParameter;
-				if (captionParameter2 == null)
+				if (TextSuperParameter == null)
 				{
 					throw new InvalidOperationException("Invalid status.");
 				}
-				captionParameter = new CaptionParameter(captionParameter2);
+				captionParameter = new CaptionParameter(TextSuperParameter);
 			}
 			catch (Exception ex)
 			{
@@ -569,8 +566,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 					Logger.Write("LOG Ixtevik::DigitalTV::OutputControl::GetProgramInfo" + " " + "Already disposed.", "IOutputControl");
 					throw new InvalidOperationException("Error occurred while internal method.");
 				}
-				ProgramInfo[] array2 = ProgramInfos;
-				if (array2 == null || array2.Length < 2)
+				if (ProgramInfos == null || ProgramInfos.Length < 2)
 				{
 					throw new InvalidOperationException("Cannot get EIT.");
 				}

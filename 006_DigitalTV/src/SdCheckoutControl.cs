@@ -33,7 +33,7 @@ unsafe internal class SdCheckoutControl : ControlBase, Ixtevik.DigitalTV.ISdChec
                 base.Dispose(true);
         }
     }
-    internal override void Release([MarshalAs(UnmanagedType.U1)] bool flag)
+    internal override void Release([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
     }
     /// <summary>
