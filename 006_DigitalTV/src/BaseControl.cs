@@ -10,7 +10,7 @@ internal abstract class BaseControl : IDisposable
     private unsafe ArthurControl* arthurCtrl_;
 
     // 派生クラスのための逆参照
-    private EventManager sdkRoot_ = null;
+    private EventManager owner_ = null;
 
     // Disposeフラグ
     protected bool dispose_Complete_;
@@ -40,7 +40,7 @@ internal abstract class BaseControl : IDisposable
     /// </summary>
     private unsafe void Dispose_()
     {
-        sdkRoot_ = null;
+        owner_ = null;
         dispose_Complete_ = true;//true:明示的自動的解放
         arthurCtrl_ = null;// 使用不可能状態にする（解放済）
     }
@@ -57,12 +57,12 @@ internal abstract class BaseControl : IDisposable
 
     internal EventManager GetMyOwnerPtr_()
     {
-        return sdkRoot_;
+        return owner_;
     }
 
     internal virtual void SetMyOwnerPtr_(EventManager inOwner)
     {
-        sdkRoot_ = inOwner;
+        owner_ = inOwner;
     }
 
     #region finalyzers

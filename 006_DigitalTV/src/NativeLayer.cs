@@ -196,7 +196,7 @@ internal abstract unsafe class DeviceEntry : IDisposable
 
     public bool IsDisposed { get { return isDisposed; } }
 
-    protected virtual void Dispose5(bool disposing)
+    protected virtual void DisposeEntry(bool disposing)
     {
         isDisposed = true;
         control_ = null;
@@ -204,7 +204,7 @@ internal abstract unsafe class DeviceEntry : IDisposable
 
     public void Dispose()
     {
-        Dispose5(true);
+        DisposeEntry(true);
         GC.SuppressFinalize(this);
     }
 }
@@ -218,10 +218,10 @@ internal abstract unsafe class NativeBase : DeviceEntry
 
     protected virtual void Dispose(bool disposing)
     {
-        base.Dispose5(disposing);
+        base.DisposeEntry(disposing);
     }
 
-    protected sealed override void Dispose5(bool disposing)
+    protected sealed override void DisposeEntry(bool disposing)
     {
         Dispose(disposing);
     }

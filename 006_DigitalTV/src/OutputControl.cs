@@ -601,7 +601,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 	}
 
 	[HandleProcessCorruptedStateExceptions]
-	protected override void Dispose5([MarshalAs(UnmanagedType.U1)] bool disposing)
+	protected override void DisposeEntry([MarshalAs(UnmanagedType.U1)] bool disposing)
 	{
 		if (disposing)
 		{
@@ -612,7 +612,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 			}
 			finally
 			{
-				base.Dispose5(true);
+				base.DisposeEntry(true);
 			}
 		}
 		try
@@ -621,7 +621,7 @@ internal partial class OutputControl : DeviceEntry, IOutputControl
 		}
 		finally
 		{
-			base.Dispose5(false);
+			base.DisposeEntry(false);
 		}
 	}
 }

@@ -255,7 +255,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
     /// make the base disposal run even if StopWorkers throws.
     /// </summary>
     [HandleProcessCorruptedStateExceptions]
-    protected override void Dispose5(bool disposing)
+    protected override void DisposeEntry(bool disposing)
     {
         if (disposing)
         {
@@ -265,7 +265,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             }
             finally
             {
-                base.Dispose5(true);
+                base.DisposeEntry(true);
             }
         }
         else
@@ -276,7 +276,7 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
             }
             finally
             {
-                base.Dispose5(false);
+                base.DisposeEntry(false);
             }
         }
     }

@@ -55,7 +55,7 @@ namespace Ixtevik.DigitalTV
                 arthurCtrl_->Session = session_.Handle;
                 arthurCtrl_->IsSlave = inIsSlave ? 1 : 0;
 
-                baseControl_ = new EventManager(inEventHandler);
+                eventManager_ = new EventManager(inEventHandler);
                 deviceControl_ = new DeviceControl(arthurCtrl_, inIsSlave, inParameter.EnableOutputCapabilityDetection);
                 configControl_ = new ConfigControl(arthurCtrl_);
                 programControl_ = new ProgramControl(arthurCtrl_);
@@ -66,17 +66,17 @@ namespace Ixtevik.DigitalTV
                 commandControl_ = new CommandControl(arthurCtrl_);
                 foreach (BaseControl control in Controls_())
                 {
-                    control.SetMyOwnerPtr_(baseControl_);
+                    control.SetMyOwnerPtr_(eventManager_);
                 }
-                baseControl_.EventRaised += OnNativeEvent_;
+                eventManager_.EventRaised += OnNativeEvent_;
             }
             catch (Exception)
             {
                 UnmanageDispose_();
-                if (baseControl_ != null)
+                if (eventManager_ != null)
                 {
-                    ((IDisposable)baseControl_).Dispose();
-                    baseControl_ = null;
+                    ((IDisposable)eventManager_).Dispose();
+                    eventManager_ = null;
                 }
                 throw;
             }
@@ -90,7 +90,7 @@ namespace Ixtevik.DigitalTV
         // ネイティブイベントをDtvEventに変換して通知する
         private void OnNativeEvent_(object sender, NativeEventArgs e)
         {
-            EventManager owner = baseControl_;
+            EventManager owner = eventManager_;
             if (owner == null)
             {
                 return;
@@ -139,7 +139,7 @@ namespace Ixtevik.DigitalTV
 
         private unsafe void UnmanageDispose_()
         {
-            EventManager owner = baseControl_;
+            EventManager owner = eventManager_;
             if (owner != null)
             {
                 owner.IsDeleting = true;

@@ -17,7 +17,7 @@ namespace Ixtevik.DigitalTV
         private bool dispose_Complete_ = false;
 
         private unsafe ArthurControl* arthurCtrl_;
-        private EventManager baseControl_;
+        private EventManager eventManager_;
         private DeviceControl deviceControl_;
         private ConfigControl configControl_;
         private ProgramControl programControl_;
@@ -46,11 +46,11 @@ namespace Ixtevik.DigitalTV
 
             Finalize_();
 
-            EventManager eventManager = baseControl_;
+            EventManager eventManager = eventManager_;
             if (eventManager != null)
             {
                 ((IDisposable)eventManager).Dispose();
-                baseControl_ = null;
+                eventManager_ = null;
             }
 
             instanceCount_ = 0;
