@@ -299,7 +299,7 @@ internal partial class DeviceControl : BaseControl, IDeviceControl, IChannelScan
                     "Remove virtualDeviceList_ deviceID = " + deviceId, "IDeviceControl");
                 if (delVDI != null)
                 {
-                    ((IDisposable)delVDI).Dispose();
+                    delVDI.Dispose();
                     delVDI = null;
                 }
             }

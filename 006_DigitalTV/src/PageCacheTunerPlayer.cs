@@ -117,9 +117,9 @@ partial class PageCacheTunerPlayer : NativeBase, ICasControl, IRecordControl, IP
         }
         set
         {
-            IDisposable _obj = currentSession;
-            if ( _obj != null )
-                _obj.Dispose();
+            IDisposable session = currentSession;
+            if ( session != null )
+                session.Dispose();
             currentSession = value;
         }
     }

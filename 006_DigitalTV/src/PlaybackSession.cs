@@ -137,7 +137,6 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
         levelCheckMode = LevelCheckMode.Initial;
         OutputControl chaninfo;
         bool chaninfo_is_onesg;
-        uint tmp_state;
 
         if (suspendOn)
         {
@@ -179,9 +178,8 @@ internal partial class PlaybackSession : DeviceEntry, Ixtevik.DigitalTV.IChannel
                 }
                 using (MonitorLock using_var_lock = new MonitorLock(channelLock))
                 {
-                    tmp_state = chaninfo_is_onesg ? OneSegmentMode :
+                    signalThreshold = chaninfo_is_onesg ? OneSegmentMode :
                         FullSegmentMode;
-                    signalThreshold = tmp_state;
                 }
             }
             catch (Exception)

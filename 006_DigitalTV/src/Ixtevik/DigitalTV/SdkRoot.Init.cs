@@ -75,7 +75,7 @@ namespace Ixtevik.DigitalTV
                 UnmanageDispose_();
                 if (eventManager_ != null)
                 {
-                    ((IDisposable)eventManager_).Dispose();
+                    eventManager_.Dispose();
                     eventManager_ = null;
                 }
                 throw;

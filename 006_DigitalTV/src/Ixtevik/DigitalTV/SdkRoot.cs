@@ -49,7 +49,7 @@ namespace Ixtevik.DigitalTV
             EventManager eventManager = eventManager_;
             if (eventManager != null)
             {
-                ((IDisposable)eventManager).Dispose();
+                eventManager.Dispose();
                 eventManager_ = null;
             }
 
