@@ -101,7 +101,7 @@ namespace Ixtevik.Tests.DigitalTV
         [Test]
         public void DeviceDetectedComesBeforeDetectionComplete()
         {
-            var manager = (EventManager)typeof(SdkRoot).GetField("baseControl_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(root);
+            var manager = (EventManager)typeof(SdkRoot).GetField("eventManager_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(root);
             var codes = new List<uint>();
             manager.EventRaised += (s, e) => { lock (codes) codes.Add(e.EventCode); };
             root.GetIDeviceControl().SearchDevice();
