@@ -64,7 +64,7 @@ internal class EventManager : IDisposable {
 
   public void RaiseEvent(Object pObject, NativeEventArgs aEventArgs) {
     if (!this.p_deleting) {
-      this.p_rw_lock.AcquireReaderLock(-1);
+      this.p_rw_lock.AcquireReaderLock(Timeout.Infinite);
       try {
         this.p_handler?.Invoke(this, aEventArgs);
       }
@@ -86,22 +86,22 @@ internal class EventManager : IDisposable {
   public event EventRaisedHandler EventRaised {
     add {
       if (this.p_rw_lock.IsReaderLockHeld) {
-        this.p_rw_lock.UpgradeToWriterLock(-1);
+        this.p_rw_lock.UpgradeToWriterLock(Timeout.Infinite);
         this.p_handler += value;
       }
       else {
-        this.p_rw_lock.AcquireWriterLock(-1);
+        this.p_rw_lock.AcquireWriterLock(Timeout.Infinite);
         this.p_handler += value;
       }
       this.p_rw_lock.ReleaseWriterLock();
     }
     remove {
       if (this.p_rw_lock.IsReaderLockHeld) {
-        this.p_rw_lock.UpgradeToWriterLock(-1);
+        this.p_rw_lock.UpgradeToWriterLock(Timeout.Infinite);
         this.p_handler -= value;
       }
       else {
-        this.p_rw_lock.AcquireWriterLock(-1);
+        this.p_rw_lock.AcquireWriterLock(Timeout.Infinite);
         this.p_handler -= value;
       }
       this.p_rw_lock.ReleaseWriterLock();

@@ -21,22 +21,22 @@ internal class MonitorLock : IDisposable
     {
         lockTarget = instance;
         lockTaken = false;
-        // -1 is an infinite wait for Monitor.TryEnter, so the constructor returns only once the
+        // The wait is infinite, so the constructor returns only once the
         // lock is held.
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
     public MonitorLock(DeviceControl instance)
     {
         lockTarget = instance;
         lockTaken = false;
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
 
     public MonitorLock(Dictionary<uint, ControlBase> instance)
     {
         lockTarget = instance;
         lockTaken = false;
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
     public bool IsLocked()
     {
@@ -68,7 +68,7 @@ internal class MonitorLock : IDisposable
     {
         if (!lockTaken)
         {
-            System.Threading.Monitor.TryEnter(lockTarget, -1, ref lockTaken);
+            System.Threading.Monitor.TryEnter(lockTarget, System.Threading.Timeout.Infinite, ref lockTaken);
             if (!lockTaken)
                 throw System.Runtime.InteropServices.Marshal.GetExceptionForHR(unchecked((int)0x80070102));
         }
@@ -134,18 +134,18 @@ internal class MonitorLock : IDisposable
     {
         lockTarget = instance;
         lockTaken = false;
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
     public MonitorLock(PlaybackSession instance)
     {
         lockTarget = instance;
         lockTaken = false;
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
     public MonitorLock(PageCacheTunerPlayer instance)
     {
         lockTarget = instance;
         lockTaken = false;
-        EnterWithMilliseconds(-1);
+        EnterWithMilliseconds(System.Threading.Timeout.Infinite);
     }
 }
