@@ -8,7 +8,7 @@ using Ixtevik.DigitalTV;
 
 internal class EventManager : IDisposable {
 #region フィールド
-  private unsafe NativeEventBuffer* p_this;
+  private unsafe NativeEventBuffer* p_buffer;
   private EventHandler<DtvEventArgs> p_event;
   private EventRaisedHandler p_handler;
   private ReaderWriterLock p_rw_lock;
@@ -32,7 +32,7 @@ internal class EventManager : IDisposable {
           NativeLayer.Free((void*)p_memory);
         }
       }
-      this.p_this = p_raw_ptr;
+      this.p_buffer = p_raw_ptr;
       NativeLayer.RegisterEventBuffer(p_raw_ptr, this);
       this.p_event += pfnNotify;
       this.p_rw_lock = new ReaderWriterLock();
@@ -52,13 +52,13 @@ internal class EventManager : IDisposable {
   }
 
   private unsafe void ReleaseBuffer() {
-    var p_raw_ptr = this.p_this;
+    var p_raw_ptr = this.p_buffer;
 
     if (p_raw_ptr != null) {
       NativeLayer.DestroyEventBuffer(p_raw_ptr);
       NativeLayer.Free((void*)p_raw_ptr);
 
-      this.p_this = null;
+      this.p_buffer = null;
     }
   }
 
@@ -80,7 +80,7 @@ internal class EventManager : IDisposable {
   }
 
   public unsafe NativeEventBuffer* NativeBuffer {
-    get { return this.p_this; }
+    get { return this.p_buffer; }
   }
 
   public event EventRaisedHandler EventRaised {
